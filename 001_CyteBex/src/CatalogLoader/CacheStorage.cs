@@ -1,0 +1,363 @@
+using CyteBex;
+using MySql.Data.MySqlClient;
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace CatalogLoader
+{
+    /// <summary>
+    /// Page cache keyed by URL. The backend, files or one MySQL database per host, is read from
+    /// ProjectHelperCommon.CacheMode on every call.
+    /// </summary>
+    public class CacheStorage : Runnable
+    {
+        MySqlConnection _mysqlConection;
+        /// <summary>
+        /// When disabled it reports success without storing. Empty content is refused unless
+        /// markedAsBad, so a bad marker may be empty.
+        /// </summary>
+        public bool Save(string url, string content, bool markedAsBad = false)
+        {
+            if (!Enabled)
+                return true;
+
+            if (!markedAsBad && string.IsNullOrEmpty(content))
+            {
+                m_ti.AddLogError($"Page without content not cached: {url}");
+                return false;
+            }
+
+            // In MySQL mode this is the URL key, not a path, and markedAsBad does not change it.
+            string filePath = UrlHashPathGet(url, CacheFolder, markedAsBad);
+
+            switch (ProjectHelperCommon.CacheMode)
+            {
+                case CacheMode.File:
+                    m_ti.AddLogCustom($"Cache file for '{url}' saved to: {filePath}", LogEntry.MessageCostEnum.Info);
+
+                    File.WriteAllText(filePath, content, UTF8Encoding.UTF8);
+                    break;
+                case CacheMode.MySQL:
+                    // Url has a UNIQUE key, so inserting a URL already stored throws a
+                    // duplicate-key error.
+                    MySqlSave(filePath, content);
+                    break;
+                default:
+                    Debug.Assert(false);
+                    break;
+            }
+            return true;
+        }
+
+        static string UrlHashPathGet(string url, string baseFolder = "", bool markedAsBad = false)
+        {
+            string r = "";
+            switch (ProjectHelperCommon.CacheMode)
+            {
+                case CacheMode.File:
+                    r = GetCacheFileName(url, baseFolder, markedAsBad);
+                    break;
+                case CacheMode.MySQL:
+                    r = TuneUrlTo250MaybeAndHash(url);
+                    break;
+                default:
+                    Debug.Assert(false);
+                    break;
+            }
+
+            return r;
+        }
+        /// <summary>
+        /// Layout is Cache/&lt;host&gt;/&lt;digit&gt;/.../&lt;last char&gt;.html. For example, hash
+        /// "123" gives Cache/&lt;host&gt;/1/2/3.html. Only PathAndQuery is hashed. Directories are
+        /// created even when only reading or deleting.
+        /// </summary>
+        public static string GetCacheFileName(string cachedUri, string baseCacheFolder = null, bool markedAsBad = false)
+        {
+            if (string.IsNullOrEmpty(baseCacheFolder))
+            {
+                baseCacheFolder = UtilSmall.ApplicationDataDirectory;
+            }
+
+            string cacheDir = Path.Combine(baseCacheFolder, "Cache");
+
+            Directory.CreateDirectory(cacheDir);
+
+            Uri u;
+
+            string hostPath;
+            if (Uri.TryCreate(cachedUri, UriKind.Absolute, out u))
+            {
+                hostPath = Path.Combine(cacheDir, u.Host);
+            }
+            else
+            {
+                // Relative URLs are filed under a fixed pseudo host so Host and PathAndQuery still
+                // exist.
+                u = new Uri(@"http://UnknownDomain.com/" + cachedUri);
+                hostPath = Path.Combine(cacheDir, u.Host);
+            }
+
+            Directory.CreateDirectory(hostPath);
+
+            string hash = u.PathAndQuery.GetHashCode().ToString();
+            string hashPath = hostPath;
+            char[] hashChars = hash.ToCharArray();
+            for (int i = 0; i < hashChars.Length - 1; i++)
+            {
+                hashPath = Path.Combine(hashPath, hash[i].ToString());
+                Directory.CreateDirectory(hashPath);
+            }
+
+            string cacheUrl = hashChars[hashChars.Length - 1].ToString();
+            // The distinct extension lets a good copy and a bad marker for one URL coexist.
+            string markedAsbad = markedAsBad ? ".bad" : ".html";
+            string path = Path.Combine(hashPath, cacheUrl + markedAsbad);
+
+            return path;
+        }
+        /// <summary>
+        /// Keeps the key within varchar(255). 240 chars plus a hash code of up to 11 chars is at
+        /// most 251.
+        /// </summary>
+        static string TuneUrlTo250MaybeAndHash(string url)
+        {
+            if (url.Length <= 250)
+                return url;
+
+            int u = url.GetHashCode();
+            string result = url.Substring(0, 240) + u.ToString();
+            return result;
+        }
+
+
+        [Obsolete("Use Load() method instead Contains")]
+        public bool Contains(string url, out string content, bool markedAsBad = false)
+        {
+            return Load(url, out content, markedAsBad);
+        }
+
+        /// <summary>
+        /// Returns false with content "" when disabled or not found. On a file hit, the file is
+        /// also copied, overwriting, into CopyCacheToFolder if that is set.
+        /// </summary>
+        public bool Load(string url, out string content, bool markedAsBad = false)
+        {
+            content = "";
+            if (!Enabled)
+                return false;
+
+            DateTime timeBefore = DateTime.UtcNow;
+
+
+            string filePath = UrlHashPathGet(url, CacheFolder, markedAsBad);
+
+            bool result = false;
+            switch (ProjectHelperCommon.CacheMode)
+            {
+                case CacheMode.File:
+
+                    if (File.Exists(filePath))
+                    {
+                        content = File.ReadAllText(filePath, UTF8Encoding.UTF8);
+                        result = true;
+
+                        if (!string.IsNullOrEmpty(CopyCacheToFolder))
+                        {
+                            string filePathCopy = UrlHashPathGet(url, CopyCacheToFolder, markedAsBad);
+                            File.Copy(filePath, filePathCopy, true);
+                        }
+                    }
+                    else
+                    {
+                        m_ti.AddLogCustom($"Cache file for '{url}' not exist: {filePath}", LogEntry.MessageCostEnum.Trace);
+                    }
+
+                    break;
+                case CacheMode.MySQL:
+                    if (MySqlLoad(filePath, out content))
+                        result = true;
+
+                    break;
+                default:
+                    Debug.Assert(false);
+                    break;
+            }
+
+            if (result)
+            {
+                var time = DateTime.UtcNow - timeBefore;
+
+                if (ProjectHelperCommon.CacheMode == CacheMode.File)
+                {
+                    FileInfo fi = new FileInfo(filePath);
+
+                    string lastModificationInfo = @"LastWriteTime: " + fi.LastWriteTime.ToString("yyyyMMdd HH:mm:ss");
+
+                    m_ti.AddLogInfo($"FromCache. Url: '{url}'. Time:{time.TotalMilliseconds:0.##}ms. Storage: '{filePath}'. {lastModificationInfo}");
+                }
+            }
+
+            return result;
+        }
+
+
+        /// <summary>
+        /// Uses markedAsBad=false, so in file mode only the .html entry is removed.
+        /// </summary>
+        public void Delete(string url)
+        {
+            string filePath = UrlHashPathGet(url, CacheFolder);
+            switch (ProjectHelperCommon.CacheMode)
+            {
+                case CacheMode.File:
+                    if (File.Exists(filePath))
+                    {
+                        File.Delete(filePath);
+                    }
+                    break;
+                case CacheMode.MySQL:
+                    MySqlDelete(filePath);
+                    break;
+                default:
+                    Debug.Assert(false);
+                    break;
+            }
+        }
+
+        void MySqlSave(string url, string val)
+        {
+            MySqlCheck(url);
+
+            using (MySqlCommand sqlCommand = _mysqlConection.CreateCommand())
+            {
+                string sqlStr = string.Format("INSERT INTO CacheData (Url, Html) VALUES (@Url, @Html)");
+                // Stored as UTF-8 bytes in a longblob. MySqlLoad decodes with the same encoding.
+                var valBytes = Encoding.UTF8.GetBytes(val);
+                sqlCommand.CommandText = sqlStr;
+                sqlCommand.Parameters.AddWithValue("@Url", url);
+                sqlCommand.Parameters.AddWithValue("@Html", valBytes);
+                sqlCommand.ExecuteNonQuery();
+            }
+        }
+
+        string _activeMySqlCacheDbName = "";
+        void MySqlCheck(string url)
+        {
+            Uri u = new Uri(url);
+            if (u.Host != _activeMySqlCacheDbName || _mysqlConection == null)
+            {
+                if (_mysqlConection != null)
+                    _mysqlConection.Close();
+
+                _mysqlConection = new MySqlConnection();
+                _activeMySqlCacheDbName = u.Host;
+
+                string databaseName = string.Format("clcache_{0}", _activeMySqlCacheDbName.Replace(".", "_").Replace("-", "_"));
+
+                var cs = ProjectHelperCommon.MySQLCacheConnectionString;
+                _mysqlConection.ConnectionString = cs;
+                _mysqlConection.Open();
+
+                int n;
+                string selectStr =
+                    "SELECT COUNT(*) " +
+                    "FROM INFORMATION_SCHEMA.SCHEMATA WHERE SCHEMA_NAME = @SchemaName";
+                using (MySqlCommand sqlCommand = new MySqlCommand(selectStr, _mysqlConection))
+                {
+                    sqlCommand.Parameters.AddWithValue("@SchemaName", databaseName);
+                    int.TryParse(sqlCommand.ExecuteScalar().ToString(), out n);
+                }
+
+                // The table is created only with a new database. An existing database is just
+                // selected.
+                if (n == 0)
+                {
+                    using (MySqlCommand sqlCommand = new MySqlCommand(
+                        string.Format(@"CREATE DATABASE IF NOT EXISTS `{0}`;", databaseName),
+                        _mysqlConection))
+                    {
+                        sqlCommand.ExecuteNonQuery();
+                    }
+
+                    using (MySqlCommand sqlCommand = new MySqlCommand(string.Format(@"USE `{0}`;", databaseName), _mysqlConection))
+                    {
+                        sqlCommand.ExecuteNonQuery();
+                    }
+
+                    string createStr =
+                        "CREATE TABLE `cachedata` ( " +
+                        "  `RecId` int(11) NOT NULL AUTO_INCREMENT, " +
+                        "  `Url` varchar(255) NOT NULL, " +
+                        "  `Html` longblob, " +
+                        "  PRIMARY KEY (`RecId`), " +
+                        "  UNIQUE KEY `IX_Url` (`Url`) USING BTREE " +
+                        ") ENGINE=InnoDB DEFAULT CHARSET=utf8;";
+                    using (MySqlCommand sqlCommand = new MySqlCommand(createStr, _mysqlConection))
+                    {
+                        sqlCommand.ExecuteNonQuery();
+                    }
+                }
+                else
+                {
+                    using (MySqlCommand sqlCommand = new MySqlCommand(string.Format(@"USE {0};", databaseName), _mysqlConection))
+                    {
+                        sqlCommand.ExecuteNonQuery();
+                    }
+                }
+
+            }
+
+        }
+
+        bool MySqlLoad(string url, out string val)
+        {
+            val = "";
+
+            MySqlCheck(url);
+
+            string selectStr = @"SELECT * FROM CacheData WHERE Url = @Url LIMIT 1";
+            using (MySqlDataAdapter adapter = new MySqlDataAdapter(selectStr, _mysqlConection))
+            using (DataSet ds = new DataSet())
+            {
+                adapter.SelectCommand.Parameters.AddWithValue("@Url", url);
+                adapter.Fill(ds);
+                using (DataTable dt = ds.Tables[0])
+                    if (dt.Rows.Count > 0)
+                    {
+                        var valBytes = (byte[])dt.Rows[0]["Html"];
+                        val = System.Text.Encoding.UTF8.GetString(valBytes);
+                        return true;
+                    }
+            }
+
+            return false;
+        }
+
+        void MySqlDelete(string url)
+        {
+            MySqlCheck(url);
+            string sqlStr = "DELETE FROM CacheData WHERE Url = @Url";
+            using (MySqlCommand sqlCommand = new MySqlCommand(sqlStr, _mysqlConection))
+            {
+                sqlCommand.Parameters.AddWithValue("@Url", url);
+                sqlCommand.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Disabled means Save returns true and Load returns false.
+        /// </summary>
+        public bool Enabled = true;
+        /// <summary>
+        /// Empty means the application data directory in file mode.
+        /// </summary>
+        public string CacheFolder = "";
+        public string CopyCacheToFolder = "";
+    }
+
+
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Diagnostics;
+
+namespace CyteBex
+{
+	/// <summary>
+	/// Keeps the log in a string instead of a file; it grows with every line and is never trimmed.
+	/// </summary>
+	public class TaskInfoInMemory: TaskInfo
+	{
+		public string Log = "";
+
+		public override void WriteToFolder(string str)
+		{
+			var l2 = System.DateTime.Now.ToString("HH:mm:ss") + " - " + str + "\r\n";
+			Debug.Print(l2);
+
+			Log += l2;
+		}
+	}
+}
