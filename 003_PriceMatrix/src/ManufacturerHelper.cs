@@ -44,6 +44,7 @@ namespace PriceMatrix {
       DbHelper.Db.Insert(m);
 
       Name2Man[Utils.NormalizeSku(m.Name)] = m;
+      Id2Man[m.Id] = m;
 
       return m;
     }

@@ -8,7 +8,7 @@ namespace PriceMatrix
         /// <summary>
         /// With id_feature as key, each feature holds only one id_lang row.
         /// </summary>
-        [SQLite.PrimaryKey, SQLite.AutoIncrement]
+        [SQLite.PrimaryKey]
         public int id_feature { get; set; }
 
         public int id_lang { get; set; }
