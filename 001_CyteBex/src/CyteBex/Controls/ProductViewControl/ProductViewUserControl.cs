@@ -616,7 +616,7 @@ namespace CyteBex.Controls.ProductViewControl
                     // header click gives -1 and the grid may hold more rows than the list.
                     if (e.RowIndex >= 0 && e.RowIndex < lst.Count)
                     {
-                        var pv = new ProductViewUserControl()
+                        var pv = new AnyStoreManager.Views.ProductView()
                         {
                             CloseAllow = true,
                             Text = lst[e.RowIndex].ToString()
@@ -847,12 +847,14 @@ namespace CyteBex.Controls.ProductViewControl
             resources.ApplyResources(this.buttonOpenInBrowser, "buttonOpenInBrowser");
             this.buttonOpenInBrowser.Name = "buttonOpenInBrowser";
             this.buttonOpenInBrowser.UseVisualStyleBackColor = true;
+            this.buttonOpenInBrowser.Click += new System.EventHandler(this.buttonOpenInBrowser_Click);
             // 
             // buttonSave
             // 
             resources.ApplyResources(this.buttonSave, "buttonSave");
             this.buttonSave.Name = "buttonSave";
             this.buttonSave.UseVisualStyleBackColor = true;
+            this.buttonSave.Click += new System.EventHandler(this.buttonSave_Click);
             // 
             // numericUpDownPrice
             // 
@@ -884,6 +886,7 @@ namespace CyteBex.Controls.ProductViewControl
             // 
             resources.ApplyResources(this.textBoxName, "textBoxName");
             this.textBoxName.Name = "textBoxName";
+            this.textBoxName.TextChanged += new System.EventHandler(this.textBoxName_TextChanged);
             // 
             // label4
             // 
@@ -943,6 +946,7 @@ namespace CyteBex.Controls.ProductViewControl
             this.tabControlProductInfo.Controls.Add(this.tabPageConcurentsLink);
             this.tabControlProductInfo.Name = "tabControlProductInfo";
             this.tabControlProductInfo.SelectedIndex = 0;
+            this.tabControlProductInfo.SelectedIndexChanged += new System.EventHandler(this.tabControlProductInfo_SelectedIndexChanged);
             // 
             // tabPageDesc
             // 
@@ -1014,6 +1018,7 @@ namespace CyteBex.Controls.ProductViewControl
             this.OpenAsProduct});
             this.dataGridViewCombinations.DataSource = this.combinationDataTableBindingSource;
             this.dataGridViewCombinations.Name = "dataGridViewCombinations";
+            this.dataGridViewCombinations.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewCombinations_CellContentClick);
             // 
             // recIdDataGridViewTextBoxColumn
             // 
