@@ -305,7 +305,6 @@ namespace CyteBex
                                 exitCode = ExternalBrowserExitStatusGet();
                                 if (!string.IsNullOrEmpty(exitCode))
                                 {
-                                    threadCancelled = true;
                                     break;
                                 }
                                 var rlin = output.ReadLine();
@@ -322,7 +321,6 @@ namespace CyteBex
                     catch (Exception ex)
                     {
                         exitCode = ex.Message;
-                        threadCancelled = true;
                     }
                     if (!threadCancelled)
                     {
