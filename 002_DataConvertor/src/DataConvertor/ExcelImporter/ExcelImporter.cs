@@ -79,7 +79,7 @@ namespace DataConvertor.ExcelImporter
             if (TemplateSettings.TreeUse)
             {
                 string ViewIsUsed_Always = "";
-                Category.LoadAsGrabCatalog(TemplateSettings.TreeFile, out ViewIsUsed_Always);
+                _root = Category.LoadAsGrabCatalog(TemplateSettings.TreeFile, out ViewIsUsed_Always);
             }
             else
             {
@@ -450,6 +450,7 @@ namespace DataConvertor.ExcelImporter
             categoryProvider.Provider = sqlProviderConfNewClp;
 
             var mibUpdater = new CatalogLoader.CatalogLoaderDbUpdater();
+            mibUpdater.m_categoryProvider = categoryProvider;
 
             mibUpdater.m_webShopAccess = new CatalogLoader.WebShopAccessSettings();
             // target clp has to be updated

@@ -153,7 +153,7 @@ namespace DataConvertor.ExcelImporter
             }
 
             Product = new Product();
-            Product.Init(_attributableItem, AttributableItem.LoadMode.LoadFull);
+            Product.Init(_attributableItem, AttributableItem.LoadMode.LoadAll);
         }
 
         void AnalyseCategory()
