@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using CatalogLoader;
 using CyteBex;
 using CyteBex.ResourcesCulture.SimpleWrapperResources;
+using DataConvertor.Properties;
 
 namespace DataConvertor
 {
@@ -142,6 +143,7 @@ namespace DataConvertor
 			try
 			{
 				DataTable dt;
+				ReaderOptionsHandOn();
 				dt = ExcelReader.GetDataTable(fileName, false);
 
 				if (dt == null)
@@ -287,6 +289,7 @@ namespace DataConvertor
 				DataTable dt;
 				// The import rereads the file instead of using the grid. The second argument is
 				// true here and false when the grid is filled.
+				ReaderOptionsHandOn();
 				dt = ExcelReader.GetDataTable(tbFileName.Text, true);
 
 				simpleImporter.PriceUpdaterIsRun = this.PriceUpdaterIsRun;
@@ -326,6 +329,17 @@ namespace DataConvertor
 				string errMsg = ex.Message.Length > 500 ? ex.Message.Substring(0, 500) : ex.Message;
 				LogView.MsgBoxStop(errMsg);
 			}
+		}
+
+		// The reading options chosen in the view go to ExcelReader before each read.
+		private void ReaderOptionsHandOn()
+		{
+			ExcelReader.Delimiter = Delimiter;
+			ExcelReader.Encoding = ((CbItem)cbEncoding.SelectedItem).Value;
+			ExcelReader.HasHeader = cbHasHeader.Checked;
+			ExcelReader.Quote = tbQuote.Text;
+			ExcelReader.Escape = tbEscape.Text;
+			ExcelReader.Comment = tbComment.Text;
 		}
 
 		private void RunConverterCall()
@@ -597,14 +611,17 @@ namespace DataConvertor
 
 			Cursor = Cursors.Default;
 			// This runs even when parsing failed, so the file path is whatever the settings
-			// section set, or the earlier value.
+			// section set, or the earlier value. OpenFile saves the loaded grid's mappings over
+			// the template's, so those are put back before RestoreState.
+			var templateColumnSettings = new List<ColumnSetting>(_columnSettings);
 			OpenFile(_simpleTemplateSettings.FileName);
+			_columnSettings = templateColumnSettings;
 			RestoreState();
 		}
 
 		private void TextSet(string fPath)
 		{
-			System.Windows.Forms.Form.ActiveForm.Text = string.Format("{0} - {1}", _origCaptionText, new FileInfo(fPath).Name);
+			FindForm().Text = string.Format("{0} - {1}", _origCaptionText, new FileInfo(fPath).Name);
 		}
 
 		private void toolStripTemplateSave_Click(object sender, EventArgs e)
