@@ -318,6 +318,7 @@ namespace CyteBex
             UtilSmall.ServicePointManagerExpect100Continue();
             // Reset here and set again after the work, so WaitEnd blocks until this run finishes.
             this.m_ti.stop.Reset();
+            this._finishedWithSuccess = false;
             object objectForOnFinishError = null;
             this.m_ti.PercentValueSet(0, 0, 0);
 
