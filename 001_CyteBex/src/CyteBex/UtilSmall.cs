@@ -9,10 +9,8 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Security.Principal;
 using CatalogLoader;
-using MideVel;
 using System.Runtime.InteropServices;
 using System.Net;
-using CatalogLoader.Logger3;
 using System.Globalization;
 using System.Windows.Input;
 
