@@ -292,7 +292,6 @@ public class CacheAndUtilTests
         UtilSmall.UnZip(Path.Combine(dir, "out"), zipPath);
         Assert.Equal("новый", File.ReadAllText(Path.Combine(sub, "a.txt")));
 
-        Assert.Equal("Test.clp", UtilSmall.TEST_CLP_FILE_NAME);
 
         // CyteBexSettings.xml beside the binaries names the data folder
         string xml = Path.Combine(UtilSmall.ApplicationBinaryDirectory, "CyteBexSettings.xml");

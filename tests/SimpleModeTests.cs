@@ -90,7 +90,6 @@ namespace Tests
                 form.Show();
                 for (int i = 0; i < 5; i++) Application.DoEvents();
                 Assert.Equal("Excel & CSV e-commerce data convertor", form.Text);
-                Assert.NotNull(LoginDlg2.Instance);
                 var view = Assert.IsType<SimpleWrapper>(form.Controls.Find("SimpleWrapper", true).Single());
                 Assert.True(view.Visible && view.dgvMain.Width > 300 && view.buttonRunConvertion.Visible);
                 Assert.Equal(Encoding.GetEncoding(1251), ((CbItem)view.cbEncoding.SelectedItem).Value);

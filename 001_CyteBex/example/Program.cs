@@ -27,8 +27,8 @@ namespace CyteBexExample
             CategoryAdd(laptops, "Gaming", "6");
 
             var phone = ProductCreate("A-100", "Android phone 100", "199", android);
-            phone.ImageAdd("https://example.com/a100-front.jpg", "front");
-            phone.ImageAdd("https://example.com/a100-back.jpg", "back");
+            phone.ImageAdd("a100-front.jpg", "front");
+            phone.ImageAdd("a100-back.jpg", "back");
             phone.AddDynamicAttribute("Screen", "6.1\"");
             var black = new Combination { Art = "A-100-B", Name = "Android phone 100, black", Price = "199" };
             black.AddDynamicAttribute("Color", "Black");

@@ -34,21 +34,6 @@ namespace CyteBex
                 Columns.Add("Value", typeof(string));
             }
 
-            public DataColumn KeyColumn
-            {
-                get { return Columns["Key"]; }
-            }
-
-            public DataColumn ValueColumn
-            {
-                get { return Columns["Value"]; }
-            }
-
-            public ParamsRow this[int index]
-            {
-                get { return (ParamsRow)Rows[index]; }
-            }
-
             public ParamsRow NewParamsRow()
             {
                 return (ParamsRow)NewRow();

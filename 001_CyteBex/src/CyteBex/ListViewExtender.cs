@@ -15,9 +15,6 @@ namespace CyteBex
 
         public ListViewExtender(ListView listView)
         {
-            if (listView == null)
-                throw new ArgumentNullException("listView");
-
             ListView = listView;
             ListView.OwnerDraw = true;
             ListView.DrawColumnHeader += (s, e) => e.DrawDefault = true;
@@ -41,14 +38,11 @@ namespace CyteBex
         /// </summary>
         public void AddColumn(ListViewColumn column)
         {
-            if (column == null)
-                throw new ArgumentNullException("column");
-
             column.Extender = this;
             _columns[column.ColumnIndex] = column;
         }
 
-        public ListViewColumn GetColumn(int index)
+        private ListViewColumn GetColumn(int index)
         {
             ListViewColumn column;
             _columns.TryGetValue(index, out column);
@@ -58,7 +52,7 @@ namespace CyteBex
         /// <summary>
         /// The attached column under the point, with the item and sub-item there; null when none.
         /// </summary>
-        public ListViewColumn GetColumnAt(int x, int y, out ListViewItem item, out ListViewItem.ListViewSubItem subItem)
+        private ListViewColumn GetColumnAt(int x, int y, out ListViewItem item, out ListViewItem.ListViewSubItem subItem)
         {
             subItem = null;
             item = ListView.GetItemAt(x, y);

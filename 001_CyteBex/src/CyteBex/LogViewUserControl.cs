@@ -35,7 +35,6 @@ namespace CyteBex
         public Label labelStatus;
         public Button buttonPause;
         public Button buttonStop;
-        private Button buttonSettings;
         private TextBox _msgViewText;
         private System.Windows.Forms.Timer _timer;
 
@@ -57,13 +56,11 @@ namespace CyteBex
             labelStatus = new Label { Dock = DockStyle.Fill, AutoEllipsis = true, TextAlign = ContentAlignment.MiddleLeft };
             buttonStop = new Button { Text = "Stop", Dock = DockStyle.Right, Width = 80, Enabled = false, TabIndex = 1 };
             buttonPause = new Button { Text = "Pause", Dock = DockStyle.Right, Width = 80, Enabled = false, TabIndex = 2 };
-            buttonSettings = new Button { Text = "Settings...", Dock = DockStyle.Right, Width = 80, TabIndex = 3 };
             buttonStop.Click += (o, e) => { if (_activeTaskInfo != null) _activeTaskInfo.Stop(); };
             buttonPause.Click += (o, e) => PauseToggle();
-            buttonSettings.Click += (o, e) => { using (var dlg = new EventLogSettingsDlg()) dlg.ShowDialog(this); };
 
             var panelBottom = new Panel { Dock = DockStyle.Bottom, Height = 28 };
-            panelBottom.Controls.AddRange(new Control[] { labelStatus, buttonSettings, buttonPause, buttonStop });
+            panelBottom.Controls.AddRange(new Control[] { labelStatus, buttonPause, buttonStop });
             Controls.AddRange(new Control[] { listBoxLog, progressBar, panelBottom });
             Size = new Size(700, 400);
 

@@ -9,8 +9,8 @@ namespace CyteBex
 	/// </summary>
 	public class WebClientWithCookies : WebClient
 	{
-		public CookieContainer CookieContainer = new CookieContainer();
-		public int Timeout;
+		private CookieContainer CookieContainer = new CookieContainer();
+		private int Timeout;
 
 		public WebClientWithCookies(int timeoutMs)
 		{

@@ -905,16 +905,19 @@ namespace CyteBex.Controls.ProductViewControl
             this.imageToolStripMenuItemAdd,
             this.imageToolStripMenuItemRemove});
             this.contextMenuStripImages.Name = "contextMenuStripImages";
+            this.contextMenuStripImages.Opened += new System.EventHandler(this.contextMenuStripImages_Opened);
             // 
             // imageToolStripMenuItemAdd
             // 
             resources.ApplyResources(this.imageToolStripMenuItemAdd, "imageToolStripMenuItemAdd");
             this.imageToolStripMenuItemAdd.Name = "imageToolStripMenuItemAdd";
+            this.imageToolStripMenuItemAdd.Click += new System.EventHandler(this.imageToolStripMenuItemAdd_Click);
             // 
             // imageToolStripMenuItemRemove
             // 
             resources.ApplyResources(this.imageToolStripMenuItemRemove, "imageToolStripMenuItemRemove");
             this.imageToolStripMenuItemRemove.Name = "imageToolStripMenuItemRemove";
+            this.imageToolStripMenuItemRemove.Click += new System.EventHandler(this.imageToolStripMenuItemRemove_Click);
             // 
             // combinationDataTableBindingSource
             // 
@@ -1062,6 +1065,7 @@ namespace CyteBex.Controls.ProductViewControl
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.label3);
             this.Name = "ProductViewUserControl";
+            this.Load += new System.EventHandler(this.ProductView_Load);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).EndInit();
