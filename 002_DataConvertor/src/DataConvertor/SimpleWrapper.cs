@@ -212,6 +212,10 @@ namespace DataConvertor
 					// row. SaveState, RestoreState, TemplateSave and Start all read the chosen
 					// attribute from row 0.
 					dgvMain.Rows[0].Cells[i] = cbCel;
+					// Under Mono the cell setter inserts: the displaced cell is dropped so row 0 keeps
+					// one cell per column.
+					if (dgvMain.Rows[0].Cells.Count > dgvMain.ColumnCount)
+						dgvMain.Rows[0].Cells.RemoveAt(i + 1);
 				}
 
 				dgvMain.AutoResizeColumns();
@@ -278,6 +282,27 @@ namespace DataConvertor
 				cb.DropDownStyle = ComboBoxStyle.DropDownList;
 				cb.DropDownWidth = 250;
 			}
+		}
+
+		// Under Mono the combo cell neither shows the name of its key nor commits the key of the
+		// chosen name: these two map the key to its name and back.
+		private void dgvMain_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			string name;
+			if (e.RowIndex == 0 && e.Value is string && AllowedAttrSchemaToAttrName.TryGetValue((string)e.Value, out name))
+			{
+				e.Value = name;
+				e.FormattingApplied = true;
+			}
+		}
+
+		private void dgvMain_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.RowIndex != 0)
+				return;
+			string key = AllowedAttrSchemaToAttrName.FirstOrDefault(a => a.Value == Convert.ToString(dgvMain[e.ColumnIndex, 0].Value)).Key;
+			if (key != null)
+				dgvMain[e.ColumnIndex, 0].Value = key;
 		}
 
 		public event RunExcelConverter RunConverter;
@@ -828,6 +853,8 @@ namespace DataConvertor
 			this.dgvMain.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
 			this.dgvMain.Name = "dgvMain";
 			this.dgvMain.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dgvMain_EditingControlShowing);
+			this.dgvMain.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvMain_CellValueChanged);
+			this.dgvMain.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dgvMain_CellFormatting);
 			// 
 			// gbDelimiter
 			// 
