@@ -34,7 +34,7 @@ namespace CyteBex
 		private void FindNext()
 		{
 			TreeView tree = CategoryTreeUserControl.treeView;
-			List<TreeNode> nodes = NodesAllGet(tree.Nodes).ToList();
+			List<TreeNode> nodes = UITreeBuilder.NodesAllGet(tree.Nodes).ToList();
 			int start = nodes.IndexOf(tree.SelectedNode) + 1;
 			TreeNode found = nodes.Skip(start).Concat(nodes.Take(start))
 				.FirstOrDefault(n => n.Text.IndexOf(textBoxName.Text, StringComparison.CurrentCultureIgnoreCase) >= 0);
@@ -45,18 +45,6 @@ namespace CyteBex
 			}
 			tree.SelectedNode = found;
 			found.EnsureVisible();
-		}
-
-		private static IEnumerable<TreeNode> NodesAllGet(TreeNodeCollection nodes)
-		{
-			foreach (TreeNode node in nodes)
-			{
-				yield return node;
-				foreach (TreeNode child in NodesAllGet(node.Nodes))
-				{
-					yield return child;
-				}
-			}
 		}
 	}
 }

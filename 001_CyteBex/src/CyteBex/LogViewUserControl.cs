@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Media;
 using System.Threading;
@@ -45,7 +46,8 @@ namespace CyteBex
         private volatile bool _finished;
         private volatile int _percent;
         private volatile string _statusText = "";
-        private int _logCount;
+        // Times of the error entries of the last minute, for the auto stop.
+        private readonly Queue<DateTime> _errorTimes = new Queue<DateTime>();
         private int _autoStopped;
 
         public LogViewUserControl()
@@ -98,7 +100,7 @@ namespace CyteBex
             _ti.OnSetStatusText += OnSetStatusText;
             RunnableProcess.OnTaskFinished2 += OnTaskFinished2;
             _finished = false;
-            _logCount = 0;
+            lock (_errorTimes) _errorTimes.Clear();
             _autoStopped = 0;
             _activeTaskInfo = _ti;
             buttonPause.Enabled = buttonStop.Enabled = true;
@@ -131,14 +133,29 @@ namespace CyteBex
                     _ti.PauseSet(_settings.DelayAfterErrorsSeconds * 1000);
             }
 
-            if (_settings.AutoLogStop && _settings.AutoLogRange > 0
-                && Interlocked.Increment(ref _logCount) >= _settings.AutoLogRange
+            if (_settings.AutoLogStop && _settings.AutoLogRange > 0 && le.MessageCost == LogEntry.MessageCostEnum.Error
+                && ErrorAdd() >= _settings.AutoLogRange
                 && Interlocked.Exchange(ref _autoStopped, 1) == 0)
             {
-                _ti.AddLogWarning(string.Format("AutoLogStop: {0} log lines reached, the process is stopped", _settings.AutoLogRange));
+                _ti.AddLogWarning(string.Format("AutoLogStop: {0} errors during 1 minute, the process is stopped", _settings.AutoLogRange));
                 _ti.Stop();
                 if (_settings.ExtraAppOnAutoStopEnable && !string.IsNullOrEmpty(_settings.ExtraAppOnAutoStopPath))
                     UtilSmall.Start(_settings.ExtraAppOnAutoStopPath);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the time of an error and returns the count of the errors of the last minute.
+        /// </summary>
+        private int ErrorAdd()
+        {
+            lock (_errorTimes)
+            {
+                DateTime now = DateTime.Now;
+                _errorTimes.Enqueue(now);
+                while (now - _errorTimes.Peek() > TimeSpan.FromMinutes(1))
+                    _errorTimes.Dequeue();
+                return _errorTimes.Count;
             }
         }
 

@@ -50,7 +50,7 @@ namespace CyteBex
 			return descendants.Where(d => !deeper.Contains(d)).ToList();
 		}
 
-		private static IEnumerable<TreeNode> NodesAllGet(TreeNodeCollection nodes)
+		internal static IEnumerable<TreeNode> NodesAllGet(TreeNodeCollection nodes)
 		{
 			foreach (TreeNode node in nodes)
 			{
