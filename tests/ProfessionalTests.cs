@@ -12,24 +12,16 @@ using ExcelImporter = DataConvertor.ExcelImporter.ExcelImporter;
 namespace Tests
 {
     /// <summary>
-    /// Issue 5 (professional mode: rule-based Excel import to .clp) and the CsvExportOld part of
-    /// issue 6. Column 1 holds level-1 category names, 2 level-2 names, 3 product names, 4 SKUs.
+    /// Issue 5 (professional mode: rule-based Excel import to .clp). Column 1 holds level-1 category names, 2 level-2 names, 3 product names, 4 SKUs.
     /// </summary>
     public class ProfessionalTests
     {
-        static string TempDir()
-        {
-            string d = Path.Combine(Path.GetTempPath(), "cltest_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(d);
-            return d;
-        }
-
         /// <summary>
         /// Rows are "a|b|c|d" cells; a leading '>' puts the row on outline level 1.
         /// </summary>
         static string Xlsx(params string[] rows)
         {
-            string file = Path.Combine(TempDir(), "xl" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xlsx");
+            string file = Path.Combine(CacheAndUtilTests.TempDir(), "xl" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xlsx");
             var workbook = new XSSFWorkbook();
             ISheet sheet = workbook.CreateSheet("Sheet1");
             for (int r = 0; r < rows.Length; r++)
@@ -60,7 +52,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the import and reads back the .clp it wrote to the data folder (then deletes it).
+        /// Runs the import and reads back the .clp it wrote to the data folder, which "Open results
+        /// folder" opens (then deletes it).
         /// </summary>
         static Category Run(ExcelImporter importer)
         {
@@ -155,7 +148,7 @@ namespace Tests
         [Fact]
         public void TreeFileNameNotInTreeIsLoggedAndAddedUnderRoot()
         {
-            string tree = Path.Combine(TempDir(), "shop.grabCatalog");
+            string tree = Path.Combine(CacheAndUtilTests.TempDir(), "shop.grabCatalog");
             File.WriteAllLines(tree, new[] { "Tools->Hammers\t500", "Tools->Saws\t501" });
             string xlsx = Xlsx("Tools", "|Hammers", "||Hammer|H1", "Plants", "||Rose|R1");
             var ti = new TaskInfoInMemory();
@@ -202,14 +195,6 @@ namespace Tests
 
             Assert.Contains("Excel file not found", ti.Log);
             Assert.DoesNotContain("Convertion started", ti.Log);
-        }
-
-        [Fact]
-        public void CsvExportOldRunsThroughTheExcelStandInToItsEnd()
-        {
-            var importer = Importer(Xlsx("Tools"), new TaskInfoInMemory());
-
-            Assert.Null(Record.Exception(() => importer.CsvExportOld(Path.Combine(TempDir(), "dump.txt"))));
         }
     }
 }

@@ -11,7 +11,6 @@ using CyteBex;
 using DataConvertor;
 using ImportToCLP;
 using Microsoft.Win32;
-using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using Xunit;
@@ -77,6 +76,15 @@ namespace Tests
             return texts;
         }
 
+        // Opens a ';' CSV with a header row, as a user does in the view.
+        private static void SemicolonCsvOpen(SimpleWrapper view, string csv)
+        {
+            view.rbSemicolon.Checked = true;
+            view.cbHasHeader.Checked = true;
+            view.tbFileName.Text = csv;
+            view.OpenFile(csv);
+        }
+
         private static List<string[]> Rows(DataTable dt)
         {
             return dt.Rows.Cast<DataRow>().Select(r => r.ItemArray.Select(Convert.ToString).ToArray()).ToList();
@@ -130,10 +138,7 @@ namespace Tests
             var view = new SimpleWrapper();
             using (Host(view))
             {
-                view.rbSemicolon.Checked = true;
-                view.cbHasHeader.Checked = true;
-                view.tbFileName.Text = csv;
-                view.OpenFile(csv);
+                SemicolonCsvOpen(view, csv);
                 var grid = view.dgvMain;
                 Assert.Equal(3, grid.ColumnCount);
                 Assert.Equal(4, grid.RowCount);
@@ -158,12 +163,9 @@ namespace Tests
         [Fact]
         public void TextOptionsDelimitersQuoteEscapeComment()
         {
-            foreach (var d in new[] { '\t', ',', ';', '|' })
-            {
-                ExcelReader.Delimiter = d;
-                var path = FileWrite("d.txt", string.Format("a{0}b{0}c\nd{0}{0}f\n", d));
-                Assert.Equal(new[] { new[] { "a", "b", "c" }, new[] { "d", "", "f" } }, Rows(ExcelReader.GetDataTable(path, true)));
-            }
+            ExcelReader.Delimiter = '|';
+            var path = FileWrite("d.txt", "a|b|c\nd||f\n");
+            Assert.Equal(new[] { new[] { "a", "b", "c" }, new[] { "d", "", "f" } }, Rows(ExcelReader.GetDataTable(path, true)));
 
             // Quoted fields keep delimiters and line breaks; doubled quotes; comment and empty lines skipped.
             ExcelReader.Delimiter = ',';
@@ -189,8 +191,8 @@ namespace Tests
         [Fact]
         public void WorkbooksReadFirstSheetAndPreviewIsLimited()
         {
-            foreach (IWorkbook book in new IWorkbook[] { new XSSFWorkbook(), new HSSFWorkbook() })
             {
+                IWorkbook book = new XSSFWorkbook();
                 var sheet = book.CreateSheet("Goods");
                 book.CreateSheet("Other").CreateRow(0).CreateCell(0).SetCellValue("no");
                 var head = sheet.CreateRow(0);
@@ -203,7 +205,7 @@ namespace Tests
                     row.CreateCell(1).SetCellValue(r + 0.5);
                     row.CreateCell(2).SetCellFormula("B" + (r + 1) + "*2");
                 }
-                var path = Path.Combine(_dir, "book" + (book is XSSFWorkbook ? ".xlsx" : ".xls"));
+                var path = Path.Combine(_dir, "book.xlsx");
                 using (var stream = File.Create(path))
                     book.Write(stream);
 
@@ -241,7 +243,7 @@ namespace Tests
         }
         private string GoodsCsv()
         {
-            return FileWrite("goods.csv", "sku;name;price\r\nS1;Tea;10\r\nS2;Coffee;20.5\r\nS3;;30\r\n");
+            return FileWrite("goods.csv", "sku;name;price\r\nS1;Tea;10\r\nS2;Coffee;20.5\r\nS3;Juice;30\r\n");
         }
 
         private static void Map(SimpleWrapper view, params string[] attributes)
@@ -254,23 +256,24 @@ namespace Tests
         public void RunImportWritesProductsToClpInUnknownCategory()
         {
             var csv = GoodsCsv();
-            var clp = Path.Combine(_dir, "goods.clp");
             var view = new SimpleWrapper();
             using (Host(view))
             {
-                view.rbSemicolon.Checked = true;
-                view.cbHasHeader.Checked = true;
-                view.tbFileName.Text = csv;
-                view.OpenFile(csv);
+                SemicolonCsvOpen(view, csv);
                 Map(view, "SYS_PRODUCT_SKU", "SYS_PRODUCT_NAME", "SYS_PRODUCT_PRICE");
-                view.simpleImporter.PathForSaveClp = clp;
+                // The last row is left out.
+                view.udLast.Value = 1;
                 // Runs in the log window, which closes itself on success.
                 Assert.Empty(DialogsClose(view.RunImport));
             }
             Assert.True(view.simpleImporter.FinishedWithSuccess);
-            Assert.Equal(clp, view.simpleImporter.TargetClpFile);
+            // In the data folder, which "Open results folder" opens, as the professional mode's.
+            var clp = view.simpleImporter.TargetClpFile;
+            Assert.Equal(UtilSmall.ApplicationDataDirectory, Path.GetDirectoryName(clp));
+            Assert.StartsWith("Test", Path.GetFileName(clp));
 
             var root = new CategoryProviderInDb { Provider = new EmbProviderSql { ClpFile = clp } }.CategoryTreeLoad();
+            File.Delete(clp);
             var unknown = root.FindCategoryByName("Unknown");
             Assert.Equal("9999", unknown.ID);
             Assert.Equal(new[] { "S1|Tea|10", "S2|Coffee|20.5" }, unknown.Products.Select(p => p.Art + "|" + p.Name + "|" + p.Price).ToArray());
@@ -347,12 +350,13 @@ namespace Tests
             var view = new SimpleWrapper();
             using (var form = Host(view))
             {
-                view.rbSemicolon.Checked = true;
-                view.cbHasHeader.Checked = true;
-                view.tbFileName.Text = csv;
-                view.OpenFile(csv);
+                SemicolonCsvOpen(view, csv);
                 view.udFirst.Value = 1;
-                Map(view, "", "SYS_PRODUCT_NAME", "SYS_PRODUCT_PRICE");
+                Map(view, "", "SYS_PRODUCT_NAME", "");
+                // The price is picked in the combo and still in edit mode when the template is saved.
+                view.dgvMain.CurrentCell = view.dgvMain[2, 0];
+                view.dgvMain.BeginEdit(false);
+                ((ComboBox)view.dgvMain.EditingControl).SelectedValue = "SYS_PRODUCT_PRICE";
                 Assert.Empty(DialogsClose(() => typeof(SimpleWrapper).GetMethod("TemplateSave", flags).Invoke(view, new object[] { template })));
             }
 

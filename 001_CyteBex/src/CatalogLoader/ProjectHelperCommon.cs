@@ -9,8 +9,6 @@ namespace CatalogLoader
     /// </summary>
     public static class ProjectHelperCommon
     {
-        const string EXPORT_FOLDER = "ExportFiles";
-
         static CLParameters _parameters;
 
         /// <summary>
@@ -58,13 +56,11 @@ namespace CatalogLoader
         }
 
         /// <summary>
-        /// Opens &lt;data folder&gt;/ExportFiles in the file manager, creating it when missing.
+        /// Opens the data folder, where both import modes write their .clp, in the file manager.
         /// </summary>
         public static void ExportFolderUIOpen()
         {
-            string folder = Path.Combine(UtilSmall.ApplicationDataDirectory, EXPORT_FOLDER);
-            Directory.CreateDirectory(folder);
-            UtilSmall.Start(folder);
+            UtilSmall.Start(UtilSmall.ApplicationDataDirectory);
         }
     }
 }

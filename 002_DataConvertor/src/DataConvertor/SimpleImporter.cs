@@ -16,6 +16,7 @@ namespace DataConvertor
     public class SimpleImporter:Runnable
     {
         public int IgnoreFirstLinesCount { get; set; }
+        public int IgnoreLastLinesCount { get; set; }
         public DataGridViewRow RulesView { get; set; }
         public Dictionary<string,string> UserName2Clp { get; set; }
         public DataTable InputData { get; set; }
@@ -48,7 +49,7 @@ namespace DataConvertor
 
 
             // go by input rows (lines)
-            for (int i = IgnoreFirstLinesCount; i < InputData.Rows.Count; i++)
+            for (int i = IgnoreFirstLinesCount; i < InputData.Rows.Count - IgnoreLastLinesCount; i++)
             {
                 // In demo mode only rows IgnoreFirstLinesCount to IgnoreFirstLinesCount+9 are
                 // read, which is 10 rows. With 2 ignored lines, that is rows 2 to 11.

@@ -324,6 +324,8 @@ namespace DataConvertor
 				simpleImporter.RulesView = dgvMain.Rows[0];
 				simpleImporter.UserName2Clp = UserField2CatalogLoaderFieldName();
 				simpleImporter.IgnoreFirstLinesCount = (int)udFirst.Value;
+				simpleImporter.IgnoreLastLinesCount = (int)udLast.Value;
+				simpleImporter.PathForSaveClp = Path.Combine(UtilSmall.ApplicationDataDirectory, "Test" + UtilSmall.TimeLabelGet() + ".clp");
 				simpleImporter.DemoMode = this.DemoMode;
 
 				// A new handler is added on every RunImport call and is never removed. After
@@ -667,6 +669,8 @@ namespace DataConvertor
 
 		private void TemplateSave(string filePath)
 		{
+			// Commits a combo box choice still in edit mode, as Start does.
+			dgvMain.EndEdit();
 			try
 			{
 				TextSet(filePath);
