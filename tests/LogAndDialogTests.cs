@@ -140,7 +140,7 @@ namespace Tests
                 dlg.checkBoxPauseOnError.Checked = true;
                 dlg.numericUpDownPauseOnErrorSeconds.Value = 1;
                 dlg.checkBoxAutoLogStop.Checked = true;
-                dlg.numericUpDownAutoLogRange.Value = 40;
+                dlg.numericUpDownAutoLogRange.Value = 3;
                 dlg.checkBoxRunExtraAppOnAutoStop.Checked = true;
                 dlg.textBoxRunExtraAppOnAutoStop.Text = script;
                 Assert.Equal(DialogResult.OK, ShowAndDo(dlg, () => ((Button)dlg.AcceptButton).PerformClick()));
@@ -149,11 +149,13 @@ namespace Tests
             loaded.Load();
             Assert.True(loaded.ProductsShowOnly && loaded.DelayAfterErrorsEnabled && loaded.AutoLogStop && loaded.ExtraAppOnAutoStopEnable);
             Assert.Equal(1, loaded.DelayAfterErrorsSeconds);
-            Assert.Equal(40, loaded.AutoLogRange);
+            Assert.Equal(3, loaded.AutoLogRange);
             Assert.Equal(script, loaded.ExtraAppOnAutoStopPath);
 
+            // Auto stop after 3 errors within a minute: 2 errors and 100 other lines run to the end.
             TimeSpan delay = TimeSpan.Zero;
-            int loops = 0;
+            int loops = 0, errors = 2;
+            bool stopped = false;
             var task = new DemoTask
             {
                 Body = ti =>
@@ -163,16 +165,25 @@ namespace Tests
                     ti.AddLogError("boom");
                     ti.CanContinue();
                     delay = sw.Elapsed;
-                    while (loops < 1000 && ti.CanContinue())
-                        ti.AddLogInfo("line " + loops++);
+                    for (loops = 0; loops < 100 && ti.CanContinue(); loops++)
+                        ti.AddLogInfo("line " + loops);
+                    for (int i = 1; i < errors; i++)
+                        ti.AddLogError("boom " + i);
+                    stopped = !ti.CanContinue();
                 }
             };
             var lines = RunInLogWindow(task, false, lv => lv.Close());
 
             Assert.True(delay.TotalMilliseconds >= 900, "no pause after the error: " + delay);
-            Assert.InRange(loops, 1, 39);
+            Assert.Equal(100, loops);
+            Assert.False(stopped);
+            Assert.False(File.Exists(marker));
             Assert.Single(lines);
             Assert.StartsWith("[p1] ", lines[0]);
+
+            errors = 3;
+            RunInLogWindow(task, false, lv => lv.Close());
+            Assert.True(stopped);
             for (int i = 0; i < 50 && !File.Exists(marker); i++)
                 Thread.Sleep(100);
             Assert.True(File.Exists(marker), "the extra program did not run on the auto stop");

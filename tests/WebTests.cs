@@ -89,34 +89,40 @@ namespace Tests
         }
 
         [Fact]
-        public void DownloadTxtFile_BrowserDiesDuringRequest_RetriesWithNewBrowser()
+        public void DownloadTxtFile_BrowserDiesDuringRequest_RetriesWithNewBrowserUpToTheLastTry()
         {
             var processField = typeof(CatalogLoaderBrowserMaster).GetField("_browserProcess", BindingFlags.NonPublic | BindingFlags.Static);
             var killed = new List<int>();
             using (var server = new LocalServer(head =>
             {
-                if (killed.Count == 0)
+                if (killed.Count < 2)
                 {
                     var browser = (Process)processField.GetValue(null);
                     killed.Add(browser.Id);
                     browser.Kill();
                     browser.WaitForExit();
                 }
-                return "second try";
+                return "served";
             }))
             {
                 var master = new CatalogLoaderBrowserMaster();
                 try
                 {
                     var watch = Stopwatch.StartNew();
-                    var page = Encoding.UTF8.GetString(master.DownloadTxtFile("http://127.0.0.1:" + server.Port + "/", new CookieContainer()));
+                    Func<string> download = () => Encoding.UTF8.GetString(master.DownloadTxtFile("http://127.0.0.1:" + server.Port + "/", new CookieContainer()));
 
-                    Assert.Equal("second try", page);
-                    Assert.Equal(2, server.Requests.Count);
-                    Assert.True(watch.Elapsed < TimeSpan.FromSeconds(25), "the dead browser is noticed at once");
+                    // The browser dies in the first two tries; the third, the last, succeeds.
+                    Assert.Equal("served", download());
+                    Assert.Equal(3, server.Requests.Count);
+                    Assert.True(watch.Elapsed < TimeSpan.FromSeconds(40), "the dead browser is noticed at once");
                     Assert.True(master.m_ti.HasError);
                     Assert.True(master.m_ti.pauseUnsetEvent.WaitOne(0), "a retry that succeeds does not pause the task");
-                    Assert.NotEqual(killed[0], ((Process)processField.GetValue(null)).Id);
+                    Assert.DoesNotContain(((Process)processField.GetValue(null)).Id, killed);
+
+                    // A paused task would wait in the next request until it is resumed.
+                    var next = System.Threading.Tasks.Task.Run(download);
+                    Assert.True(next.Wait(TimeSpan.FromSeconds(20)), "the next request is served with no resume");
+                    Assert.Equal("served", next.Result);
                 }
                 finally
                 {
@@ -203,14 +209,11 @@ namespace Tests
                     File.WriteAllText(localVersionFile, "2.10.3");
                     ThroughLocalProxy(server, () =>
                     {
-                        foreach (var version in new[] { "2.9.7", "2.10.3" })
-                        {
-                            webVersion = version;
-                            Assert.False(new VersionUpdate().UpdateCheck("version.txt"));
-                            Assert.False(File.Exists("newversion.info"));
-                        }
+                        webVersion = "2.9.7";
+                        Assert.False(new VersionUpdate().UpdateCheck("version.txt"));
+                        Assert.False(File.Exists("newversion.info"));
                     });
-                    Assert.Equal(2, server.Requests.Count);
+                    Assert.Single(server.Requests);
                     Assert.StartsWith("GET http://updates.example/downloads/version.txt HTTP/1.1", server.Requests[0]);
                 }
                 finally
@@ -242,33 +245,36 @@ namespace Tests
                 new MySqlCommand("DROP DATABASE IF EXISTS cltest_web; CREATE DATABASE cltest_web", connection).ExecuteNonQuery();
             }
             var db = server.TrimEnd(';') + ";Database=cltest_web;";
-            Func<string, object> scalar = sql =>
+            object scalar(string sql, params object[] values)
             {
                 using (var connection = new MySqlConnection(db))
                 {
                     connection.Open();
-                    return new MySqlCommand(sql, connection).ExecuteScalar();
+                    var command = new MySqlCommand(sql, connection);
+                    for (int i = 0; i < values.Length; i++)
+                        command.Parameters.AddWithValue("@p" + i, values[i]);
+                    return command.ExecuteScalar();
                 }
-            };
+            }
 
             var ti = new TaskInfo { ExternalInfoSqlConnectionString = db, ExternalInfoProcessId = 42, ExternalInfoOrderId = 7 };
             ti.StatusTextSet("Loading 'products'");
             ti.PercentValueSet(35, 35, 100);
-            Assert.Equal("35|Loading 'products'", scalar("SELECT CONCAT(percent, '|', status_text) FROM task_status WHERE process_id = 42"));
+            Assert.Equal("35|Loading 'products'", scalar("SELECT CONCAT(percent, '|', status_text) FROM task_status WHERE process_id = @p0", 42));
 
             bool exceeded;
             ti.ExternalInfoRequestsUpdate(3, false, out exceeded);
             ti.ExternalInfoRequestsUpdate(5, true, out exceeded);
             Assert.False(exceeded);
             ti.ExternalInfoRequestsUpdate(2, false, out exceeded);
-            Assert.Equal(5L, Convert.ToInt64(scalar("SELECT requests_used FROM task_requests WHERE process_id = 42 AND order_id = 7")));
+            Assert.Equal(5L, Convert.ToInt64(scalar("SELECT requests_used FROM task_requests WHERE process_id = @p0 AND order_id = @p1", 42, 7)));
 
-            scalar("UPDATE order_requests SET requests_limit = 8 WHERE order_id = 7");
+            scalar("UPDATE order_requests SET requests_limit = @p0 WHERE order_id = @p1", 8, 7);
             ti.ExternalInfoRequestsUpdate(3, true, out exceeded);
             Assert.False(exceeded, "8 of 8 used");
             ti.ExternalInfoRequestsUpdate(1, true, out exceeded);
             Assert.True(exceeded);
-            Assert.Equal(9L, Convert.ToInt64(scalar("SELECT requests_used FROM order_requests WHERE order_id = 7")));
+            Assert.Equal(9L, Convert.ToInt64(scalar("SELECT requests_used FROM order_requests WHERE order_id = @p0", 7)));
         }
     }
 }

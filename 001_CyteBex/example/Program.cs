@@ -9,7 +9,8 @@ namespace CyteBexExample
     /// <summary>
     /// Builds a small category tree with a few products and shows it in CategoryTreeUserControl.
     /// Tick categories (the ticks are kept in a file for the next start), right-click a category
-    /// for "Show attributes", double-click it to open its first product in the product view.
+    /// for "Show attributes", double-click it to open its first product in the product view, whose
+    /// Save keeps the edits.
     /// </summary>
     static class Program
     {
@@ -47,6 +48,8 @@ namespace CyteBexExample
                     return;
                 }
                 var view = new AnyStoreManager.Views.ProductView { CloseAllow = true };
+                // Save hands on a new product built from the view; it takes the shown one's place.
+                view.OnProductSave += p => category.Products[0] = p;
                 view.ProductShow(category.Products[0]);
                 view.Show();
             };

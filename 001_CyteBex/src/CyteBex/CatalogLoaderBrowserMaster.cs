@@ -99,10 +99,10 @@ namespace CyteBex
 
 			// Up to three attempts are made. Each failure kills the browser, so the next Init
 			// starts a fresh one. An attempt skipped because CanContinue or Init returns false
-			// still uses up a try.
-			while (workNum < retryCount)
+			// still uses up a try. After the loop workNum passes retryCount only when every try
+			// failed.
+			while (workNum++ < retryCount)
 			{
-				workNum++;
 				if (m_ti.CanContinue()  && Init())
 				{
 					try
@@ -140,7 +140,7 @@ namespace CyteBex
 			}
 
 
-			if (workNum >= retryCount)
+			if (workNum > retryCount)
 			{
 				m_ti.PauseSet();
 			}
