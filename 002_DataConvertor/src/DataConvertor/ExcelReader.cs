@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
+using CatalogLoader.Utils;
 using NPOI.SS.UserModel;
 
 namespace DataConvertor
@@ -76,58 +77,12 @@ namespace DataConvertor
 
         private static List<string[]> TextRead(string fileName, int max)
         {
-            string text;
-            using (var reader = new StreamReader(fileName, Encoding, true))
-                text = reader.ReadToEnd();
-
-            char? quote = CharGet(Quote), escape = CharGet(Escape), comment = CharGet(Comment);
             var records = new List<string[]>();
-            var fields = new List<string>();
-            var field = new StringBuilder();
-            int i = 0;
-            while (i < text.Length && records.Count < max)
+            using (var reader = new StreamReader(fileName, Encoding, true))
             {
-                // Empty lines and lines starting with the comment character are skipped.
-                if (text[i] == '\r' || text[i] == '\n' || text[i] == comment)
-                {
-                    while (i < text.Length && text[i] != '\n') i++;
-                    i++;
-                    continue;
-                }
-                bool quoted = false;
-                for (; i < text.Length; i++)
-                {
-                    char c = text[i];
-                    if (quoted)
-                    {
-                        // In quotes the escape character before a quote (or before itself) gives
-                        // that character; the delimiter and line breaks are kept as text.
-                        char next = i + 1 < text.Length ? text[i + 1] : '\0';
-                        if (c == escape && (next == quote || next == escape))
-                            field.Append(text[++i]);
-                        else if (c == quote)
-                            quoted = false;
-                        else
-                            field.Append(c);
-                    }
-                    else if (c == quote && field.Length == 0)
-                        quoted = true;
-                    else if (c == Delimiter)
-                    {
-                        fields.Add(field.ToString());
-                        field.Clear();
-                    }
-                    else if (c == '\r' || c == '\n')
-                        break;
-                    else
-                        field.Append(c);
-                }
-                if (i < text.Length && text[i] == '\r') i++;
-                if (i < text.Length && text[i] == '\n') i++;
-                fields.Add(field.ToString());
-                field.Clear();
-                records.Add(fields.ToArray());
-                fields.Clear();
+                var csv = new CsvReaderStub(reader, false, Delimiter, CharGet(Quote), CharGet(Escape), CharGet(Comment));
+                while (records.Count < max && csv.ReadNextRecord())
+                    records.Add(Enumerable.Range(0, csv.FieldCount).Select(f => csv[f]).ToArray());
             }
             return records;
         }
