@@ -5,13 +5,11 @@ namespace PriceMatrix
     public enum AvailabilityProcessingMode
     {
         All = 0,
-        Custom = 1,
     }
 
     public enum AvailabilityStatuses
     {
         AllAvailable = 0,
-        AllNotAvailable = 1,
     }
 
     public enum ParentPriceUpdateProcessingMode
@@ -22,13 +20,10 @@ namespace PriceMatrix
     public enum ImageExtractionMode
     {
         None = 0,
-        LocalFolder = 1,
-        Ftp = 2,
     }
 
     public enum EmailServerAccessMode
     {
         SMTP = 0,
-        IMAP = 1,
     }
 }

@@ -21,17 +21,10 @@ namespace CyteBex
         private UTexts()
         {
             string stored = null;
-            try
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(CNT_REGISTRY_KEY))
             {
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(CNT_REGISTRY_KEY))
-                {
-                    if (key != null)
-                        stored = key.GetValue(CNT_CULTURE_NAME) as string;
-                }
-            }
-            catch (Exception)
-            {
-                // An unreadable registry leaves the default language.
+                if (key != null)
+                    stored = key.GetValue(CNT_CULTURE_NAME) as string;
             }
             _cultureName = CultureNameValidGet(stored);
         }
