@@ -13,22 +13,19 @@ namespace CyteBex
 	{
 		public CategoryTreeUserControl CategoryTreeUserControl { get; set; }
 
-		private readonly TextBox textBoxName = new TextBox { Location = new System.Drawing.Point(60, 12), Width = 220 };
+		private Label labelName;
+		private TextBox textBoxName;
+		private Button buttonFind;
+		private Button buttonClose;
 
 		public FindCategoryInCategoryTree()
 		{
-			var buttonFind = new Button { Text = "Find next", Location = new System.Drawing.Point(60, 44), Width = 100 };
-			var buttonClose = new Button { Text = "Close", Location = new System.Drawing.Point(180, 44), Width = 100, DialogResult = DialogResult.Cancel };
-			buttonFind.Click += (s, e) => FindNext();
-			Controls.Add(new Label { Text = "Name:", Location = new System.Drawing.Point(8, 15), AutoSize = true });
-			Controls.AddRange(new Control[] { textBoxName, buttonFind, buttonClose });
-			AcceptButton = buttonFind;
-			CancelButton = buttonClose;
-			Text = "Find category";
-			ClientSize = new System.Drawing.Size(300, 80);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
+			InitializeComponent();
+		}
+
+		private void buttonFind_Click(object sender, EventArgs e)
+		{
+			FindNext();
 		}
 
 		private void FindNext()
@@ -46,5 +43,74 @@ namespace CyteBex
 			tree.SelectedNode = found;
 			found.EnsureVisible();
 		}
+
+		#region Windows Form Designer generated code
+
+		private void InitializeComponent()
+		{
+			this.labelName = new System.Windows.Forms.Label();
+			this.textBoxName = new System.Windows.Forms.TextBox();
+			this.buttonFind = new System.Windows.Forms.Button();
+			this.buttonClose = new System.Windows.Forms.Button();
+			this.SuspendLayout();
+			// 
+			// labelName
+			// 
+			this.labelName.AutoSize = true;
+			this.labelName.Location = new System.Drawing.Point(8, 15);
+			this.labelName.Name = "labelName";
+			this.labelName.Size = new System.Drawing.Size(40, 14);
+			this.labelName.TabIndex = 0;
+			this.labelName.Text = "Name:";
+			// 
+			// textBoxName
+			// 
+			this.textBoxName.Location = new System.Drawing.Point(60, 12);
+			this.textBoxName.Name = "textBoxName";
+			this.textBoxName.Size = new System.Drawing.Size(220, 20);
+			this.textBoxName.TabIndex = 1;
+			// 
+			// buttonFind
+			// 
+			this.buttonFind.Location = new System.Drawing.Point(60, 44);
+			this.buttonFind.Name = "buttonFind";
+			this.buttonFind.Size = new System.Drawing.Size(100, 23);
+			this.buttonFind.TabIndex = 2;
+			this.buttonFind.Text = "Find next";
+			this.buttonFind.UseVisualStyleBackColor = true;
+			this.buttonFind.Click += new System.EventHandler(this.buttonFind_Click);
+			// 
+			// buttonClose
+			// 
+			this.buttonClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.buttonClose.Location = new System.Drawing.Point(180, 44);
+			this.buttonClose.Name = "buttonClose";
+			this.buttonClose.Size = new System.Drawing.Size(100, 23);
+			this.buttonClose.TabIndex = 3;
+			this.buttonClose.Text = "Close";
+			this.buttonClose.UseVisualStyleBackColor = true;
+			// 
+			// FindCategoryInCategoryTree
+			// 
+			this.AcceptButton = this.buttonFind;
+			this.CancelButton = this.buttonClose;
+			this.ClientSize = new System.Drawing.Size(300, 80);
+			this.Controls.Add(this.labelName);
+			this.Controls.Add(this.textBoxName);
+			this.Controls.Add(this.buttonFind);
+			this.Controls.Add(this.buttonClose);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.Name = "FindCategoryInCategoryTree";
+			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.Text = "Find category";
+			this.ResumeLayout(false);
+			this.PerformLayout();
+
+		}
+
+		#endregion
 	}
 }

@@ -31,8 +31,10 @@ namespace CyteBex
         /// </summary>
         public Form _msgViewForm;
 
+        private System.ComponentModel.IContainer components = null;
         public ListBox listBoxLog;
         public ProgressBar progressBar;
+        private Panel panelBottom;
         public Label labelStatus;
         public Button buttonPause;
         public Button buttonStop;
@@ -52,23 +54,8 @@ namespace CyteBex
 
         public LogViewUserControl()
         {
-            listBoxLog = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true, IntegralHeight = false, TabIndex = 0 };
-            listBoxLog.DoubleClick += (o, e) => MsgViewShow();
-            progressBar = new ProgressBar { Dock = DockStyle.Top, Height = 18, Minimum = 0, Maximum = 100 };
-            labelStatus = new Label { Dock = DockStyle.Fill, AutoEllipsis = true, TextAlign = ContentAlignment.MiddleLeft };
-            buttonStop = new Button { Text = "Stop", Dock = DockStyle.Right, Width = 80, Enabled = false, TabIndex = 1 };
-            buttonPause = new Button { Text = "Pause", Dock = DockStyle.Right, Width = 80, Enabled = false, TabIndex = 2 };
-            buttonStop.Click += (o, e) => { if (_activeTaskInfo != null) _activeTaskInfo.Stop(); };
-            buttonPause.Click += (o, e) => PauseToggle();
-
-            var panelBottom = new Panel { Dock = DockStyle.Bottom, Height = 28 };
-            panelBottom.Controls.AddRange(new Control[] { labelStatus, buttonPause, buttonStop });
-            Controls.AddRange(new Control[] { listBoxLog, progressBar, panelBottom });
-            Size = new Size(700, 400);
-
+            InitializeComponent();
             MsgViewFormCreate();
-            _timer = new System.Windows.Forms.Timer { Interval = 100 };
-            _timer.Tick += (o, e) => UiUpdate();
         }
 
         /// <summary>
@@ -184,6 +171,11 @@ namespace CyteBex
 
         #region UI thread
 
+        private void _timer_Tick(object sender, EventArgs e)
+        {
+            UiUpdate();
+        }
+
         private void UiUpdate()
         {
             // Read before the queue is emptied, so every line queued before the end is shown.
@@ -223,6 +215,16 @@ namespace CyteBex
                 form.Close();
         }
 
+        private void buttonStop_Click(object sender, EventArgs e)
+        {
+            if (_activeTaskInfo != null) _activeTaskInfo.Stop();
+        }
+
+        private void buttonPause_Click(object sender, EventArgs e)
+        {
+            PauseToggle();
+        }
+
         private void PauseToggle()
         {
             if (_activeTaskInfo == null)
@@ -233,11 +235,42 @@ namespace CyteBex
                 _activeTaskInfo.PauseUnSet();
         }
 
+        private void listBoxLog_DoubleClick(object sender, EventArgs e)
+        {
+            MsgViewShow();
+        }
+
+        /// <summary>
+        /// Builds the message window apart from InitializeComponent, because MsgViewShow builds it
+        /// again once it has been closed (and so disposed).
+        /// </summary>
         private void MsgViewFormCreate()
         {
-            _msgViewText = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill };
-            _msgViewForm = new Form { Text = "Message", ClientSize = new Size(600, 300), ShowInTaskbar = false, ShowIcon = false };
-            _msgViewForm.Controls.Add(_msgViewText);
+            this._msgViewText = new System.Windows.Forms.TextBox();
+            this._msgViewForm = new System.Windows.Forms.Form();
+            this._msgViewForm.SuspendLayout();
+            // 
+            // _msgViewText
+            // 
+            this._msgViewText.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._msgViewText.Location = new System.Drawing.Point(0, 0);
+            this._msgViewText.Multiline = true;
+            this._msgViewText.Name = "_msgViewText";
+            this._msgViewText.ReadOnly = true;
+            this._msgViewText.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+            this._msgViewText.Size = new System.Drawing.Size(600, 300);
+            this._msgViewText.TabIndex = 0;
+            // 
+            // _msgViewForm
+            // 
+            this._msgViewForm.ClientSize = new System.Drawing.Size(600, 300);
+            this._msgViewForm.Controls.Add(this._msgViewText);
+            this._msgViewForm.Name = "_msgViewForm";
+            this._msgViewForm.ShowIcon = false;
+            this._msgViewForm.ShowInTaskbar = false;
+            this._msgViewForm.Text = "Message";
+            this._msgViewForm.ResumeLayout(false);
+            this._msgViewForm.PerformLayout();
         }
 
         private void MsgViewShow()
@@ -253,9 +286,107 @@ namespace CyteBex
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
-                _timer.Dispose();
+            // The timer is one of the components.
+            if (disposing && (components != null))
+                components.Dispose();
             base.Dispose(disposing);
+        }
+
+        #endregion
+
+        #region Component Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.listBoxLog = new System.Windows.Forms.ListBox();
+            this.progressBar = new System.Windows.Forms.ProgressBar();
+            this.panelBottom = new System.Windows.Forms.Panel();
+            this.labelStatus = new System.Windows.Forms.Label();
+            this.buttonPause = new System.Windows.Forms.Button();
+            this.buttonStop = new System.Windows.Forms.Button();
+            this._timer = new System.Windows.Forms.Timer(this.components);
+            this.panelBottom.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // listBoxLog
+            // 
+            this.listBoxLog.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.listBoxLog.HorizontalScrollbar = true;
+            this.listBoxLog.IntegralHeight = false;
+            this.listBoxLog.Location = new System.Drawing.Point(0, 18);
+            this.listBoxLog.Name = "listBoxLog";
+            this.listBoxLog.Size = new System.Drawing.Size(700, 354);
+            this.listBoxLog.TabIndex = 0;
+            this.listBoxLog.DoubleClick += new System.EventHandler(this.listBoxLog_DoubleClick);
+            // 
+            // progressBar
+            // 
+            this.progressBar.Dock = System.Windows.Forms.DockStyle.Top;
+            this.progressBar.Location = new System.Drawing.Point(0, 0);
+            this.progressBar.Name = "progressBar";
+            this.progressBar.Size = new System.Drawing.Size(700, 18);
+            this.progressBar.TabIndex = 1;
+            // 
+            // panelBottom
+            // 
+            this.panelBottom.Controls.Add(this.labelStatus);
+            this.panelBottom.Controls.Add(this.buttonPause);
+            this.panelBottom.Controls.Add(this.buttonStop);
+            this.panelBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelBottom.Location = new System.Drawing.Point(0, 372);
+            this.panelBottom.Name = "panelBottom";
+            this.panelBottom.Size = new System.Drawing.Size(700, 28);
+            this.panelBottom.TabIndex = 2;
+            // 
+            // labelStatus
+            // 
+            this.labelStatus.AutoEllipsis = true;
+            this.labelStatus.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.labelStatus.Location = new System.Drawing.Point(0, 0);
+            this.labelStatus.Name = "labelStatus";
+            this.labelStatus.Size = new System.Drawing.Size(540, 28);
+            this.labelStatus.TabIndex = 0;
+            this.labelStatus.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // buttonPause
+            // 
+            this.buttonPause.Dock = System.Windows.Forms.DockStyle.Right;
+            this.buttonPause.Enabled = false;
+            this.buttonPause.Location = new System.Drawing.Point(540, 0);
+            this.buttonPause.Name = "buttonPause";
+            this.buttonPause.Size = new System.Drawing.Size(80, 28);
+            this.buttonPause.TabIndex = 2;
+            this.buttonPause.Text = "Pause";
+            this.buttonPause.UseVisualStyleBackColor = true;
+            this.buttonPause.Click += new System.EventHandler(this.buttonPause_Click);
+            // 
+            // buttonStop
+            // 
+            this.buttonStop.Dock = System.Windows.Forms.DockStyle.Right;
+            this.buttonStop.Enabled = false;
+            this.buttonStop.Location = new System.Drawing.Point(620, 0);
+            this.buttonStop.Name = "buttonStop";
+            this.buttonStop.Size = new System.Drawing.Size(80, 28);
+            this.buttonStop.TabIndex = 1;
+            this.buttonStop.Text = "Stop";
+            this.buttonStop.UseVisualStyleBackColor = true;
+            this.buttonStop.Click += new System.EventHandler(this.buttonStop_Click);
+            // 
+            // _timer
+            // 
+            this._timer.Tick += new System.EventHandler(this._timer_Tick);
+            // 
+            // LogViewUserControl
+            // 
+            this.Controls.Add(this.listBoxLog);
+            this.Controls.Add(this.progressBar);
+            this.Controls.Add(this.panelBottom);
+            this.Name = "LogViewUserControl";
+            this.Size = new System.Drawing.Size(700, 400);
+            this.panelBottom.ResumeLayout(false);
+            this.ResumeLayout(false);
+
         }
 
         #endregion
