@@ -56,10 +56,10 @@ namespace CatalogLoader
                     // Parents come before their children in this list.
                     foreach (var c in newRoot.GetCategoryList())
                     {
-                        Category t = targetRoot.FindCategoryByPath(c == newRoot ? "" : c.GetFullName());
+                        Category t = targetRoot.FindCategoryByPath(c.GetFullName());
                         if (t == null)
                         {
-                            Category tParent = targetRoot.FindCategoryByPath(c.Parent == newRoot ? "" : c.Parent.GetFullName());
+                            Category tParent = targetRoot.FindCategoryByPath(c.Parent.GetFullName());
                             t = tParent.AddCategory(c.Name);
                             t.Init(c);
                             bool idUsed = c.ID.Length == 0 || targetRoot.GetCategoryList().Any(x => x.ID == c.ID);

@@ -30,24 +30,13 @@ namespace CyteBex
 
 		private static void NodesAdd(TreeNodeCollection nodes, Category parent)
 		{
-			foreach (Category category in ChildrenGet(parent))
+			foreach (Category category in parent.SubCategories)
 			{
 				TreeNode node = nodes.Add(category.Name);
 				node.Tag = category;
 				node.ToolTipText = category.GetFullName() + " (ID " + category.ID + ")";
 				NodesAdd(node.Nodes, category);
 			}
-		}
-
-		/// <summary>
-		/// Direct children in tree order: the descendants of parent that are not descendants of
-		/// another descendant.
-		/// </summary>
-		private static List<Category> ChildrenGet(Category parent)
-		{
-			List<Category> descendants = parent.GetCategoryList().Where(c => c != parent).ToList();
-			var deeper = new HashSet<Category>(descendants.SelectMany(d => d.GetCategoryList().Where(c => c != d)));
-			return descendants.Where(d => !deeper.Contains(d)).ToList();
 		}
 
 		internal static IEnumerable<TreeNode> NodesAllGet(TreeNodeCollection nodes)
