@@ -25,11 +25,6 @@ namespace CyteBex
 
 		private void buttonFind_Click(object sender, EventArgs e)
 		{
-			FindNext();
-		}
-
-		private void FindNext()
-		{
 			TreeView tree = CategoryTreeUserControl.treeView;
 			List<TreeNode> nodes = UITreeBuilder.NodesAllGet(tree.Nodes).ToList();
 			int start = nodes.IndexOf(tree.SelectedNode) + 1;

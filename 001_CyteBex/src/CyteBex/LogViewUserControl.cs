@@ -173,11 +173,6 @@ namespace CyteBex
 
         private void _timer_Tick(object sender, EventArgs e)
         {
-            UiUpdate();
-        }
-
-        private void UiUpdate()
-        {
             // Read before the queue is emptied, so every line queued before the end is shown.
             bool ended = _finished || (_taskThread != null && !_taskThread.IsAlive);
 
@@ -222,11 +217,6 @@ namespace CyteBex
 
         private void buttonPause_Click(object sender, EventArgs e)
         {
-            PauseToggle();
-        }
-
-        private void PauseToggle()
-        {
             if (_activeTaskInfo == null)
                 return;
             if (_activeTaskInfo.pauseUnsetEvent.WaitOne(0))
@@ -235,13 +225,8 @@ namespace CyteBex
                 _activeTaskInfo.PauseUnSet();
         }
 
-        private void listBoxLog_DoubleClick(object sender, EventArgs e)
-        {
-            MsgViewShow();
-        }
-
         /// <summary>
-        /// Builds the message window apart from InitializeComponent, because MsgViewShow builds it
+        /// Builds the message window apart from InitializeComponent, because a double-click builds it
         /// again once it has been closed (and so disposed).
         /// </summary>
         private void MsgViewFormCreate()
@@ -273,7 +258,7 @@ namespace CyteBex
             this._msgViewForm.PerformLayout();
         }
 
-        private void MsgViewShow()
+        private void listBoxLog_DoubleClick(object sender, EventArgs e)
         {
             if (listBoxLog.SelectedItem == null)
                 return;

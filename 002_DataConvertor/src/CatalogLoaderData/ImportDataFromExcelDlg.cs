@@ -44,16 +44,6 @@ namespace CatalogLoaderData
             FileSelect(textBoxTreeFile, "Category tree (*.grabCatalog)|*.grabCatalog|All files (*.*)|*.*");
         }
 
-        private void buttonRuleAdd_Click(object sender, EventArgs e)
-        {
-            RuleAdd();
-        }
-
-        private void buttonRun_Click(object sender, EventArgs e)
-        {
-            Run();
-        }
-
         static void FileSelect(TextBox textBox, string filter)
         {
             using (var dlg = new OpenFileDialog { Filter = filter, FileName = textBox.Text })
@@ -62,7 +52,7 @@ namespace CatalogLoaderData
             }
         }
 
-        void RuleAdd()
+        private void buttonRuleAdd_Click(object sender, EventArgs e)
         {
             var rule = new ExcelRuleUserControl();
             rule.Init();
@@ -98,7 +88,7 @@ namespace CatalogLoaderData
             return settings;
         }
 
-        void Run()
+        private void buttonRun_Click(object sender, EventArgs e)
         {
             var importer = new DataConvertor.ExcelImporter.ExcelImporter();
             importer.TemplateSettings = TemplateSettingsGet();
