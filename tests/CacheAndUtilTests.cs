@@ -17,7 +17,7 @@ namespace Tests;
 
 public class CacheAndUtilTests
 {
-    static readonly string MySqlCs = Environment.GetEnvironmentVariable("CLTEST_MYSQL")
+    internal static readonly string MySqlCs = Environment.GetEnvironmentVariable("CLTEST_MYSQL")
         ?? "Server=127.0.0.1;Port=3306;Uid=cltest;Pwd=cltest;";
 
     internal static string TempDir()
@@ -33,12 +33,18 @@ public class CacheAndUtilTests
         return new CacheStorage { CacheFolder = folder };
     }
 
-    static object MySqlScalar(string sql)
+    /// <summary>
+    /// Runs sql on the test server with values as the parameters @p0, @p1...
+    /// </summary>
+    internal static object MySqlScalar(string sql, params object[] values)
     {
         using (var c = new MySqlConnection(MySqlCs))
         {
             c.Open();
-            return new MySqlCommand(sql, c).ExecuteScalar();
+            var command = new MySqlCommand(sql, c);
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            return command.ExecuteScalar();
         }
     }
 

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using CyteBex;
-using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace Tests
@@ -238,43 +237,27 @@ namespace Tests
         [Fact]
         public void TaskInfo_WritesProgressAndRequestCounts_ReportsOrderLimitExceeded()
         {
-            var server = Environment.GetEnvironmentVariable("CLTEST_MYSQL") ?? "Server=127.0.0.1;Port=3306;Uid=cltest;Pwd=cltest;";
-            using (var connection = new MySqlConnection(server))
-            {
-                connection.Open();
-                new MySqlCommand("DROP DATABASE IF EXISTS cltest_web; CREATE DATABASE cltest_web", connection).ExecuteNonQuery();
-            }
-            var db = server.TrimEnd(';') + ";Database=cltest_web;";
-            object scalar(string sql, params object[] values)
-            {
-                using (var connection = new MySqlConnection(db))
-                {
-                    connection.Open();
-                    var command = new MySqlCommand(sql, connection);
-                    for (int i = 0; i < values.Length; i++)
-                        command.Parameters.AddWithValue("@p" + i, values[i]);
-                    return command.ExecuteScalar();
-                }
-            }
+            CacheAndUtilTests.MySqlScalar("DROP DATABASE IF EXISTS cltest_web; CREATE DATABASE cltest_web");
+            var db = CacheAndUtilTests.MySqlCs.TrimEnd(';') + ";Database=cltest_web;";
 
             var ti = new TaskInfo { ExternalInfoSqlConnectionString = db, ExternalInfoProcessId = 42, ExternalInfoOrderId = 7 };
             ti.StatusTextSet("Loading 'products'");
             ti.PercentValueSet(35, 35, 100);
-            Assert.Equal("35|Loading 'products'", scalar("SELECT CONCAT(percent, '|', status_text) FROM task_status WHERE process_id = @p0", 42));
+            Assert.Equal("35|Loading 'products'", CacheAndUtilTests.MySqlScalar("SELECT CONCAT(percent, '|', status_text) FROM cltest_web.task_status WHERE process_id = @p0", 42));
 
             bool exceeded;
             ti.ExternalInfoRequestsUpdate(3, false, out exceeded);
             ti.ExternalInfoRequestsUpdate(5, true, out exceeded);
             Assert.False(exceeded);
             ti.ExternalInfoRequestsUpdate(2, false, out exceeded);
-            Assert.Equal(5L, Convert.ToInt64(scalar("SELECT requests_used FROM task_requests WHERE process_id = @p0 AND order_id = @p1", 42, 7)));
+            Assert.Equal(5L, Convert.ToInt64(CacheAndUtilTests.MySqlScalar("SELECT requests_used FROM cltest_web.task_requests WHERE process_id = @p0 AND order_id = @p1", 42, 7)));
 
-            scalar("UPDATE order_requests SET requests_limit = @p0 WHERE order_id = @p1", 8, 7);
+            CacheAndUtilTests.MySqlScalar("UPDATE cltest_web.order_requests SET requests_limit = @p0 WHERE order_id = @p1", 8, 7);
             ti.ExternalInfoRequestsUpdate(3, true, out exceeded);
             Assert.False(exceeded, "8 of 8 used");
             ti.ExternalInfoRequestsUpdate(1, true, out exceeded);
             Assert.True(exceeded);
-            Assert.Equal(9L, Convert.ToInt64(scalar("SELECT requests_used FROM order_requests WHERE order_id = @p0", 7)));
+            Assert.Equal(9L, Convert.ToInt64(CacheAndUtilTests.MySqlScalar("SELECT requests_used FROM cltest_web.order_requests WHERE order_id = @p0", 7)));
         }
     }
 }
