@@ -68,16 +68,30 @@ public class CacheAndUtilTests
     [Fact]
     public void Cache_MySqlMode_SavedPageLoadsBackAndDeleteRemovesIt()
     {
-        MySqlScalar("DROP DATABASE IF EXISTS clcache_cache_test_local");
+        MySqlScalar("DROP DATABASE IF EXISTS clcache_cache_test_local; DROP DATABASE IF EXISTS clcache_unknowndomain_com");
         string url = "http://cache-test.local/item?id=7";
         var cache = CacheIn(CacheMode.MySQL);
 
+        // the server can't be reached at first; the next call sets the cache up
+        ProjectHelperCommon.Parameters.MySQLCacheConnectionString = new MySqlConnectionStringBuilder(MySqlCs) { Port = 1 }.ConnectionString;
+        Assert.ThrowsAny<Exception>(() => cache.Save(url, "x"));
+        ProjectHelperCommon.Parameters.MySQLCacheConnectionString = MySqlCs;
+
+        Assert.True(cache.Save(url, "<html>old</html>"));
         Assert.True(cache.Save(url, "<html>товар</html>"));
+        Assert.True(cache.Save(url, "", markedAsBad: true));
         Assert.True(cache.Load(url, out string content));
         Assert.Equal("<html>товар</html>", content);
-        Assert.Equal(1L, Convert.ToInt64(MySqlScalar("SELECT COUNT(*) FROM clcache_cache_test_local.CacheData")));
+        Assert.True(cache.Load(url, out content, markedAsBad: true));
+        Assert.Equal("", content);
+        Assert.Equal(2L, Convert.ToInt64(MySqlScalar("SELECT COUNT(*) FROM clcache_cache_test_local.CacheData")));
         cache.Delete(url);
         Assert.False(cache.Load(url, out content));
+
+        // a relative URL is kept under the pseudo host, as in file mode
+        Assert.True(cache.Save("catalog/page2", "rel"));
+        Assert.True(cache.Load("catalog/page2", out content));
+        Assert.Equal("rel", content);
     }
 
     [Fact]

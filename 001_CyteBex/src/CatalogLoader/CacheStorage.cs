@@ -30,7 +30,7 @@ namespace CatalogLoader
                 return false;
             }
 
-            // In MySQL mode this is the URL key, not a path, and markedAsBad does not change it.
+            // In MySQL mode this is the URL key, not a path; a bad marker has its own key.
             string filePath = UrlHashPathGet(url, CacheFolder, markedAsBad);
 
             switch (ProjectHelperCommon.CacheMode)
@@ -41,8 +41,7 @@ namespace CatalogLoader
                     File.WriteAllText(filePath, content, UTF8Encoding.UTF8);
                     break;
                 case CacheMode.MySQL:
-                    // Url has a UNIQUE key, so inserting a URL already stored throws a
-                    // duplicate-key error.
+                    // Url has a UNIQUE key, so a URL already stored gets the new content.
                     MySqlSave(filePath, content);
                     break;
                 default:
@@ -61,7 +60,8 @@ namespace CatalogLoader
                     r = GetCacheFileName(url, baseFolder, markedAsBad);
                     break;
                 case CacheMode.MySQL:
-                    r = TuneUrlTo250MaybeAndHash(url);
+                    // A space never occurs in a URL, so the bad marker's key can't be a page's.
+                    r = TuneUrlTo250MaybeAndHash(markedAsBad ? url + " [bad]" : url);
                     break;
                 default:
                     Debug.Assert(false);
@@ -206,7 +206,7 @@ namespace CatalogLoader
 
 
         /// <summary>
-        /// Uses markedAsBad=false, so in file mode only the .html entry is removed.
+        /// Uses markedAsBad=false, so only the good entry is removed, not a bad marker.
         /// </summary>
         public void Delete(string url)
         {
@@ -234,7 +234,7 @@ namespace CatalogLoader
 
             using (MySqlCommand sqlCommand = _mysqlConection.CreateCommand())
             {
-                string sqlStr = string.Format("INSERT INTO CacheData (Url, Html) VALUES (@Url, @Html)");
+                string sqlStr = string.Format("INSERT INTO CacheData (Url, Html) VALUES (@Url, @Html) ON DUPLICATE KEY UPDATE Html = @Html");
                 // Stored as UTF-8 bytes in a longblob. MySqlLoad decodes with the same encoding.
                 var valBytes = Encoding.UTF8.GetBytes(val);
                 sqlCommand.CommandText = sqlStr;
@@ -247,16 +247,18 @@ namespace CatalogLoader
         string _activeMySqlCacheDbName = "";
         void MySqlCheck(string url)
         {
-            Uri u = new Uri(url);
+            // Relative URLs get the pseudo host of file mode.
+            Uri u;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out u))
+                u = new Uri(@"http://UnknownDomain.com/" + url);
             if (u.Host != _activeMySqlCacheDbName || _mysqlConection == null)
             {
                 if (_mysqlConection != null)
                     _mysqlConection.Close();
 
                 _mysqlConection = new MySqlConnection();
-                _activeMySqlCacheDbName = u.Host;
 
-                string databaseName = string.Format("clcache_{0}", _activeMySqlCacheDbName.Replace(".", "_").Replace("-", "_"));
+                string databaseName = string.Format("clcache_{0}", u.Host.Replace(".", "_").Replace("-", "_"));
 
                 var cs = ProjectHelperCommon.MySQLCacheConnectionString;
                 _mysqlConection.ConnectionString = cs;
@@ -289,7 +291,7 @@ namespace CatalogLoader
                     }
 
                     string createStr =
-                        "CREATE TABLE `cachedata` ( " +
+                        "CREATE TABLE `CacheData` ( " +
                         "  `RecId` int(11) NOT NULL AUTO_INCREMENT, " +
                         "  `Url` varchar(255) NOT NULL, " +
                         "  `Html` longblob, " +
@@ -309,6 +311,9 @@ namespace CatalogLoader
                     }
                 }
 
+                // Recorded only once the database is open and selected, so a failed setup is
+                // tried again on the next call.
+                _activeMySqlCacheDbName = u.Host;
             }
 
         }
