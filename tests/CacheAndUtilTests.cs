@@ -339,6 +339,7 @@ public class CacheAndUtilTests
         public double Rate;
         public string Name { get; set; }
         public bool On { get; set; }
+        public int NameLength { get { return Name.Length; } }
     }
 
     [Fact]
@@ -351,6 +352,9 @@ public class CacheAndUtilTests
         Assert.EndsWith("жNEEDLE", middle);
         Assert.Equal(-1, h.FindSubString(0, "absent", out middle));
         Assert.Equal("", middle);
+        h.Terminate();
+        File.WriteAllText(file, "abcNEEDLE", new UTF8Encoding(true));
+        Assert.Equal(6, h.FindSubString(0, "NEEDLE", out middle));
         h.Terminate();
 
         string cfgFile = Path.Combine(dir, "cfg.txt");

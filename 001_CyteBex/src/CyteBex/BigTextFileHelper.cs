@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace CyteBex
@@ -27,6 +28,13 @@ namespace CyteBex
             middle = "";
             Init();
             var s = new StringBuilder();
+
+            // The reader skips a byte order mark at startIndex, but its bytes still count in the
+            // returned offset.
+            byte[] bom = Enc.GetPreamble();
+            byte[] head = new byte[bom.Length];
+            _textReader.BaseStream.Seek(startIndex, SeekOrigin.Begin);
+            int bomLength = _textReader.BaseStream.Read(head, 0, head.Length) == bom.Length && head.SequenceEqual(bom) ? bom.Length : 0;
 
             // Seeking the base stream before any read makes the reader start decoding at that
             // byte.
@@ -67,7 +75,7 @@ namespace CyteBex
                     // The returned text runs up to and includes the match.
                     middle = sAct.Substring(0, intMiddleIndex + subString.Length);
 
-                    int intResult = startIndex + rr;
+                    int intResult = startIndex + bomLength + rr;
                     return intResult;
                 }
             }

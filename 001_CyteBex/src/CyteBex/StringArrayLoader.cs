@@ -33,7 +33,7 @@ namespace CyteBex
 		}
 
 		/// <summary>
-		/// Properties with no setter would throw in LoadFromDictionary.
+		/// Properties with no setter are skipped by LoadFromDictionary.
 		/// </summary>
 		public static void LoadFromLines(string[] lines, object o)
 		{
@@ -117,7 +117,7 @@ namespace CyteBex
 
 				foreach (PropertyInfo p in pis)
 				{
-					if (pair.Key.ToUpper() != p.Name.ToUpper()) continue;
+					if (pair.Key.ToUpper() != p.Name.ToUpper() || !p.CanWrite) continue;
 
 					string val = pair.Value;
 					var pType = p.PropertyType;
