@@ -202,6 +202,8 @@ public class CacheAndUtilTests
         Assert.False(ai.Attributes.ContainsKey("SYS_PRODUCT_IMAGE_SMALL"));
         ai.SetAttributeValue("SYS_PRODUCT_IMAGE_SMALL", "own.jpg");
         Assert.Equal("own.jpg", ai.GetAttributeValue("SYS_PRODUCT_IMAGE_SMALL"));
+        ai.SetAttributeValue("SYS_PRODUCT_IMAGE2", "b2.jpg");
+        Assert.Equal("b2_small.jpg", ai.GetAttributeValue("SYS_PRODUCT_IMAGE_SMALL2"));
 
         ai.SetAttributeValue("PRICE", "12");
         ai.SetAttributeValue("PRICE", "13", addIfExists: false);
@@ -287,6 +289,7 @@ public class CacheAndUtilTests
         Assert.Throws<Exception>(() => UtilSmall.InitProxyFromString("proxy.local"));
 
         Assert.Equal("ab", UtilSmall.FirstLineGet("ab\r\ncd"));
+        Assert.Equal("ab", UtilSmall.FirstLineGet("  ab\r\ncd"));
     }
 
     [Fact]
@@ -322,9 +325,9 @@ public class CacheAndUtilTests
         string name = Guid.NewGuid().ToString("N") + ".shop.test", settings = Path.Combine(before, "UserParameters_" + name + ".settings");
         try
         {
-            File.WriteAllLines(settings, new[] { " Delay = 5", "Proxy", "x=a=b" });
+            File.WriteAllLines(settings, new[] { " Delay = 5", "", "Proxy", "", "x=a=b" });
             var p = UtilSmall.UserParametersFromFileByParserNameGet("www." + name);
-            Assert.Equal(new[] { "Delay=5", "Proxy=" }, System.Linq.Enumerable.Select(p, kv => kv.Key + "=" + kv.Value));
+            Assert.Equal(new[] { "Delay=5", "Proxy=", "x=a=b" }, System.Linq.Enumerable.Select(p, kv => kv.Key + "=" + kv.Value));
             Assert.Empty(UtilSmall.UserParametersFromFileByParserNameGet(""));
         }
         finally

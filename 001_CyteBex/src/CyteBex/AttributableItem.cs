@@ -301,7 +301,8 @@ namespace CyteBex
                     string ind = attributeName.Remove(0, AttributableItem.CNT_SYS_PRODUCT_IMAGE_SMALL.Length);
                     if (string.IsNullOrEmpty(ind) || IntGetFromString(ind, out attrIndex))
                     {
-                        string attrNameIMG = ImageAttributeGet(attrIndex, false);
+                        // Suffix n names the n-th image, which has index n-1.
+                        string attrNameIMG = ImageAttributeGet(Math.Max(attrIndex - 1, 0), false);
                         var urlIMG = GetAttributeValue(attrNameIMG);
 
                         if (!string.IsNullOrEmpty(urlIMG))

@@ -369,9 +369,8 @@ namespace CyteBex
             int secondsSince1970 = BitConverter.ToInt32(bytes, i + c_LinkerTimestampOffset);
             DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0);
             dt = dt.AddSeconds(secondsSince1970);
-            // Only whole hours of the local UTC offset are added. A zone offset such as +5:30
-            // loses its 30 minutes.
-            dt = dt.AddHours(TimeZone.CurrentTimeZone.GetUtcOffset(dt).Hours);
+            // The whole local UTC offset is added, so a zone such as +5:30 keeps its minutes.
+            dt = dt.Add(TimeZone.CurrentTimeZone.GetUtcOffset(dt));
             return dt;
         }
 
@@ -402,14 +401,14 @@ namespace CyteBex
                     string[] userSettings = System.IO.File.ReadAllLines(fi.FullName);
                     foreach (string s in userSettings)
                     {
-                        // A line with more than one '=' splits into three or more parts and is
-                        // skipped. A repeated key throws from Add.
-                        string[] parameters = s.Split('=');
+                        // A line splits at its first '=', so a value may hold '='. Blank lines
+                        // are skipped. A repeated key throws from Add.
+                        string[] parameters = s.Split(new[] { '=' }, 2);
                         if (parameters.Length == 2)
                         {
                             retVal.Add(parameters[0].Trim(), parameters[1].Trim());
                         }
-                        else if (parameters.Length == 1)
+                        else if (!string.IsNullOrWhiteSpace(s))
                         {
                             retVal.Add(parameters[0].Trim(), "");
                         }
@@ -896,9 +895,8 @@ namespace CyteBex
 
 
         /// <summary>
-        /// The index is looked up on the trimmed string but applied to the untrimmed one. Leading
-        /// whitespace therefore shifts the cut earlier. A '\r' anywhere is preferred over an
-        /// earlier '\n'.
+        /// Leading whitespace is dropped when a line break follows. A '\r' anywhere is preferred
+        /// over an earlier '\n'.
         /// </summary>
         public static string FirstLineGet(string origValue)
         {
@@ -910,7 +908,7 @@ namespace CyteBex
             }
             if (newLine > -1)
             {
-                ret = origValue.Substring(0, newLine);
+                ret = origValue.TrimStart().Substring(0, newLine);
             }
             return ret;
         }
