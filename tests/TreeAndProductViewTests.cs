@@ -95,31 +95,84 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Deletes the combination row of art as the Delete key does, after the variants tab was
+        /// selected twice; returns the grid.
+        /// </summary>
+        private static DataGridView CombinationRowDelete(Control view, string art)
+        {
+            // Selecting the tab attaches the row deletion handlers, once.
+            var tabs = Member<TabControl>(view, "tabControlProductInfo");
+            tabs.SelectedTab = Member<TabPage>(view, "tabPageCombinations");
+            tabs.SelectedTab = Member<TabPage>(view, "tabPageDesc");
+            tabs.SelectedTab = Member<TabPage>(view, "tabPageCombinations");
+            var grid = Member<DataGridView>(view, "dataGridViewCombinations");
+            Application.DoEvents();
+            var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == art);
+            grid.ClearSelection();
+            row.Selected = true;
+
+            // The events of the Delete key as Windows Forms raises them (Mono's grid raises neither).
+            typeof(DataGridView).GetMethod("OnUserDeletingRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewRowCancelEventArgs(row) });
+            typeof(DataGridView).GetMethod("OnUserDeletedRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewRowEventArgs(row) });
+            return grid;
+        }
+
         [Fact]
         public void DeletingACombinationRowRemovesExactlyThatCombination()
         {
             using (var view = new ProductView { CloseAllow = true })
             {
                 Product saved = null;
-                view.OnProductSave += x => saved = x;
+                int saves = 0;
+                view.OnProductSave += x => { saves++; return saved = x; };
                 view.ProductShow(ProductSample("Red", "Blue", "Green"));
                 view.Show();
-                // Selecting the tab attaches the row deletion handlers.
-                Member<TabControl>(view, "tabControlProductInfo").SelectedTab = Member<TabPage>(view, "tabPageCombinations");
-                var grid = Member<DataGridView>(view, "dataGridViewCombinations");
-                Application.DoEvents();
-                var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "A-1-Blue");
-                grid.ClearSelection();
-                row.Selected = true;
+                var grid = CombinationRowDelete(view, "A-1-Blue");
 
-                // The events of the Delete key as Windows Forms raises them (Mono's grid raises neither).
-                typeof(DataGridView).GetMethod("OnUserDeletingRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewRowCancelEventArgs(row) });
-                typeof(DataGridView).GetMethod("OnUserDeletedRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewRowEventArgs(row) });
-
+                Assert.Equal(1, saves);
                 Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
                 Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, view.ProductFromUI().CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
                 Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
                 Assert.Equal("Acme", saved.GetAttributeValue("BRAND", ""));
+            }
+        }
+
+        [Fact]
+        public void ProductControlSavesDeletesOpensVariantAndKeepsEditsOnImageAdd()
+        {
+            using (var form = new Form())
+            {
+                var control = new ProductViewUserControl { Dock = DockStyle.Fill };
+                form.Controls.Add(control);
+                form.Show();
+                Product saved = null;
+                int saves = 0;
+                control.OnProductSave += x => { saves++; return saved = x; };
+                control.ProductShow(ProductSample("Red", "Blue", "Green"));
+
+                var grid = CombinationRowDelete(control, "A-1-Blue");
+                Assert.Equal(1, saves);
+                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
+
+                // "As product..." opens the variant in a product view.
+                var column = Member<DataGridViewButtonColumn>(control, "OpenAsProduct");
+                typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewCellEventArgs(column.Index, 1) });
+                var variant = Application.OpenForms.OfType<ProductView>().Last();
+                Assert.Equal("A-1-Green", variant.ProductFromUI().Art);
+                variant.Close();
+
+                // An image added keeps the unsaved name; CSS classes remove keeps other attributes.
+                control.textBoxName.Text = "Phone X";
+                control.ImageAdd("http://127.0.0.1/3.jpg", "side");
+                var editor = control.htmlEditorControlFull;
+                editor.BodyHtml = "<p class=\"a\" style='b'><a href=\"u\">l</a></p>";
+                editor.toolStripCustomTools.Items.Cast<ToolStripItem>().Single(i => i.Text == "CSS classes remove").PerformClick();
+                Member<Button>(control, "buttonSave").PerformClick();
+                Assert.Equal(2, saves);
+                Assert.Equal("Phone X", saved.Name);
+                Assert.Equal(3, saved.ImagesCount);
+                Assert.Equal("<p style='b'><a href=\"u\">l</a></p>", saved.FullDescription);
             }
         }
 

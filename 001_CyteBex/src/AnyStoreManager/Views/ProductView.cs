@@ -43,6 +43,8 @@ namespace AnyStoreManager.Views
         {
             if (OriginalUiProduct != null)
             {
+                // Taken from the UI first, so unsaved edits are shown again with the new image.
+                OriginalUiProduct = ProductFromUI();
                 OriginalUiProduct.ImageAdd(url, name);
                 ProductShow(OriginalUiProduct);
                 // ProductShow already calls ImagesShow, so the images are rendered twice here.
@@ -88,9 +90,9 @@ namespace AnyStoreManager.Views
             {
                 try
                 {
-                    // Removes every attribute of the form name='…' or name="…", not only class.
-                    // For example, <p class="a" style='b'> becomes <p>.
-                    String pattern = @"\s{1}[a-z]*='[^']*'|\s{1}[a-z]*=""[^""]*""";
+                    // Removes the class attributes of the form class='…' or class="…". For
+                    // example, <p class="a" style='b'> becomes <p style='b'>.
+                    String pattern = @"\s{1}class='[^']*'|\s{1}class=""[^""]*""";
                     var rgx = new System.Text.RegularExpressions.Regex(pattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
                     // The result is read from InnerHtml and written back through BodyHtml.
                     ctrl.BodyHtml = rgx.Replace(ctrl.InnerHtml, "");
@@ -408,6 +410,7 @@ namespace AnyStoreManager.Views
         }
 
         public event ProductByIdSearch SearchProductInClpById;
+        private bool _combinationHandlersSet;
 
         private void tabControlProductInfo_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -424,6 +427,11 @@ namespace AnyStoreManager.Views
             else if (tabControlProductInfo.SelectedTab == tabPageCombinations)
             {
                 dataGridViewCombinations.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+
+                // The handlers are attached on the first visit only, so a deletion runs them once.
+                if (_combinationHandlersSet)
+                    return;
+                _combinationHandlersSet = true;
 
                 // для событий удаления строки комбинации
                 dataGridViewCombinations.UserDeletingRow += delegate (Object obj, DataGridViewRowCancelEventArgs args)

@@ -85,7 +85,7 @@ namespace CyteBex.Controls.ProductViewControl
             {
                 try
                 {
-                    var mask = @"\s{1}[a-z]*='[^']*'|\s{1}[a-z]*=""[^""]*""";
+                    var mask = @"\s{1}class='[^']*'|\s{1}class=""[^""]*""";
                     var matcher = new Regex(mask, RegexOptions.IgnoreCase | RegexOptions.Multiline);
                     ctrl.BodyHtml = matcher.Replace(ctrl.InnerHtml, "");
                 }
@@ -264,9 +264,10 @@ namespace CyteBex.Controls.ProductViewControl
         {
             if (OriginalUiProduct != null)
             {
+                // ProductShow clears and redraws every field from the stored product, so the
+                // product is taken from the UI first and unsaved edits are kept.
+                OriginalUiProduct = ProductFromUI();
                 OriginalUiProduct.ImageAdd(url, name);
-                // ProductShow clears and redraws every field from the stored product, so any
-                // unsaved edits in the text boxes and editors are lost when an image is added.
                 ProductShow(OriginalUiProduct);
                 ImagesShow();
             }
@@ -461,6 +462,7 @@ namespace CyteBex.Controls.ProductViewControl
         /// Поиск продукта в списке по ID
         /// </summary>
         public event ProductByIdSearch SearchProductInClpById;
+        private bool _combinationHandlersSet;
 
         private void tabControlProductInfo_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -481,9 +483,11 @@ namespace CyteBex.Controls.ProductViewControl
                     {
                         dataGridViewCombinations.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 
-                        // Each time the variants tab is selected, these handlers are attached
-                        // again and never detached. Every selection therefore adds another handler
-                        // for each event.
+                        // These handlers are attached on the first selection of the variants tab
+                        // only, so a deletion runs them once.
+                        if (_combinationHandlersSet)
+                            return;
+                        _combinationHandlersSet = true;
                         dataGridViewCombinations.UserDeletingRow += (obj, args) =>
                         {
                             try
