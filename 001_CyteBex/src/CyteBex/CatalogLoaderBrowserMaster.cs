@@ -177,6 +177,8 @@ namespace CyteBex
 						_browserProcess = null;
 					};
 					_browserProcess.Start();
+					// The error stream is drained, so a browser writing much to it never blocks.
+					_browserProcess.BeginErrorReadLine();
 				}
 			}
 			return _browserProcess != null;
@@ -307,13 +309,15 @@ namespace CyteBex
                                 {
                                     break;
                                 }
-                                var rlin = output.ReadLine();
-                                // ReadLine drops line endings, so "\r\n" is added back. This keeps
-                                // CNT_START and CNT_END, which contain line breaks, findable in
-                                // buffer.
-                                buffer += rlin +"\r\n";
-
                             } // lock ( sync )
+
+                            // ReadLine blocks, so it runs outside the lock that the caller takes
+                            // when it gives up waiting.
+                            var rlin = output.ReadLine();
+                            // ReadLine drops line endings, so "\r\n" is added back. This keeps
+                            // CNT_START and CNT_END, which contain line breaks, findable in
+                            // buffer.
+                            buffer += rlin +"\r\n";
 
                             Thread.Yield();
                         }
