@@ -121,6 +121,23 @@ namespace Tests
             Assert.Contains("[Error] second run failed", lines);
             Assert.StartsWith("Finished", status);
             Assert.Equal(100, percent);
+
+            // Not as a dialog: the window is shown and the call returns while the task runs.
+            var release = new ManualResetEvent(false);
+            bool waitedInVain = false;
+            task.Success = true;
+            task.Body = ti => waitedInVain |= !release.WaitOne(5000);
+            OnSta(() =>
+            {
+                task.RunStandartOnGui(LogViewMode.TaskBundle, false, true, dialog: false);
+                var lv = Application.OpenForms.OfType<LogView>().Single(f => f.RunnableProcess == task);
+                Assert.True(lv.Visible);
+                release.Set();
+                for (var sw = Stopwatch.StartNew(); !lv.IsDisposed && sw.ElapsedMilliseconds < 20000; Thread.Sleep(10))
+                    Application.DoEvents();
+                Assert.True(lv.IsDisposed, "the log window did not close on success");
+            });
+            Assert.False(waitedInVain, "the call waited for the task");
         }
 
         [Fact]

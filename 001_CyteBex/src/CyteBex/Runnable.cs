@@ -143,8 +143,8 @@ namespace CyteBex
             bool isV4 = false
             )
         {
-            // Both branches block in ShowDialog until the log window closes; the non-dialog branch
-            // also calls Show after that.
+            // The dialog branch blocks in ShowDialog until the log window closes; the other one
+            // shows the window and returns.
             if (dialog)
             {
                 using (var lvForm = new LogView())
@@ -163,7 +163,6 @@ namespace CyteBex
                 lvForm._logControl.CloseAuto = closeAuto;
                 lvForm._logControl.CloseAutoOnSuccess = closeAutoOnSuccess;
                 lvForm.RunnableProcess = this;
-                lvForm.ShowDialog();
                 lvForm.Show();
             }
         }
@@ -356,7 +355,7 @@ namespace CyteBex
                 var exWin = theException as Win32Exception;
                 if (exWin != null)
                 {
-                    Environment.ExitCode = exWin.ErrorCode;
+                    Environment.ExitCode = exWin.NativeErrorCode;
                 }
                 else
                 {
