@@ -253,6 +253,8 @@ namespace Tests
                 {
                     dlg.numericUpDownDelay.Value = 500;
                     dlg.checkBoxProxy.Checked = true;
+                    dlg.checkBoxSpecificCountOfProduct.Checked = true;
+                    dlg.numericUpDownCountProductsInCategory.Value = 25;
                     ((Button)dlg.AcceptButton).PerformClick();
                 }));
             });
@@ -270,6 +272,8 @@ namespace Tests
                 {
                     Assert.Equal(500, dlg.numericUpDownDelay.Value);
                     Assert.True(dlg.checkBoxProxy.Checked);
+                    Assert.True(dlg.checkBoxSpecificCountOfProduct.Checked);
+                    Assert.Equal(25, dlg.numericUpDownCountProductsInCategory.Value);
                     Assert.Equal("bob", dlg.ParametersGet()["Login"]);
                     ((Button)dlg.AcceptButton).PerformClick();
                 });

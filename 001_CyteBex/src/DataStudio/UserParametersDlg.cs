@@ -35,6 +35,7 @@ namespace DataStudio
             }
             catch { }
 
+            _allowMaxProductSet = allowMaxProductSet;
             checkBoxSpecificCountOfProduct.Visible = allowMaxProductSet;
             CountOfProductShow();
             this.Text = this.Text + " " + _projectName;
@@ -123,8 +124,9 @@ namespace DataStudio
 
 
             //ограничение кол-ва товаров
+            // Visible reads false until the form is shown, so the constructor's choice is used.
             numericUpDownCountProductsInCategory.Value = 0;
-            if (checkBoxSpecificCountOfProduct.Visible)
+            if (_allowMaxProductSet)
             {
                 bool productsLimitEnable = false;
                 if (_userParametersFromFiles.ContainsKey(SYS_LIMIT_DOWNLOAD_ENABLE))
@@ -134,7 +136,7 @@ namespace DataStudio
                 checkBoxSpecificCountOfProduct.Checked = productsLimitEnable;
 
                 if (_userParametersFromFiles.ContainsKey(SYS_COUNT_PRODUCTS) &&
-                    numericUpDownCountProductsInCategory.Visible)
+                    checkBoxSpecificCountOfProduct.Checked)
                 {
                     int param;
                     if (int.TryParse(_userParametersFromFiles[SYS_COUNT_PRODUCTS], out param))
@@ -148,6 +150,7 @@ namespace DataStudio
             }
         }
         bool _isSchedulerSettingMode;
+        bool _allowMaxProductSet;
 
         private void checkBoxSpecificCountOfProduct_CheckedChanged(object sender, EventArgs e)
         {
@@ -158,7 +161,7 @@ namespace DataStudio
         {
             numericUpDownCountProductsInCategory.Visible =
                 labelCountOfMaxProductsInCat.Visible =
-                checkBoxSpecificCountOfProduct.Checked && checkBoxSpecificCountOfProduct.Visible;
+                checkBoxSpecificCountOfProduct.Checked && _allowMaxProductSet;
         }
 
         private void checkBoxAdditionalSettings_CheckedChanged(object sender, EventArgs e)
