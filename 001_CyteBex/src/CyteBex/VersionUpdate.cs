@@ -67,6 +67,11 @@ namespace CyteBex
             {
                 return false;
             }
+            // The user cancelled the elevation prompt of the updater.
+            catch (System.ComponentModel.Win32Exception)
+            {
+                return false;
+            }
         }
        
 
