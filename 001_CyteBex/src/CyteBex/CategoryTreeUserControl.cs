@@ -100,10 +100,11 @@ namespace CyteBex
 
 		private void findToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			(new FindCategoryInCategoryTree()
+			using (var dlg = new FindCategoryInCategoryTree()
 			{
 				CategoryTreeUserControl = this
-			}).ShowDialog();
+			})
+				dlg.ShowDialog();
 		}
 
 		/// <summary>
@@ -224,6 +225,7 @@ namespace CyteBex
 			};
 			closeAllow.ProductShow(product);
 			closeAllow.ShowDialog();
+			closeAllow.Dispose();
 		}
 
 		private void treeView_AfterCheck(object sender, TreeViewEventArgs e)

@@ -44,6 +44,7 @@ namespace CyteBex
 						// here.
 						this._needShowMsg = bool.Parse(value.ToString());
 					}
+					registryKey.Close();
 				}
 				return this._needShowMsg;
 			}

@@ -153,8 +153,8 @@ namespace CyteBex
             // 
             this.numericUpDownAutoLogRange.Location = new System.Drawing.Point(324, 30);
             this.numericUpDownAutoLogRange.Maximum = new decimal(new int[] {
-            1410065407,
-            2,
+            2147483647,
+            0,
             0,
             0});
             this.numericUpDownAutoLogRange.Name = "numericUpDownAutoLogRange";

@@ -11,7 +11,7 @@ namespace CyteBex
 		#region overrides
 
 		public string Message;
-		public string ToString()
+		public override string ToString()
 		{
 			return Message;
 		}

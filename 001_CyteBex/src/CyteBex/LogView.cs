@@ -90,7 +90,6 @@ namespace CyteBex
         }
         public static void MsgBoxExclamation(string str)
         {
-            TaskInfo.InstanceMainGet().AddLogError(str);
             MsgBoxStop(str);
         }
         private void InitializeComponent()

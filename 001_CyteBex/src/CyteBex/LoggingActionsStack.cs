@@ -25,7 +25,9 @@ namespace CyteBex
         {
             if (_instance == null)
             {
-                TaskInfo.OnLogAddedGlobal += (logEntry) =>
+                // One handler at a time: the one of a cleared instance is removed.
+                TaskInfo.OnLogAddedGlobal -= lm;
+                TaskInfo.OnLogAddedGlobal += lm = (logEntry) =>
                     {
                         if (logEntry != null && logEntry.MessageCost == LogEntry.MessageCostEnum.Error)
                             ActionAdd(logEntry.Message);

@@ -158,11 +158,11 @@ namespace CyteBex
 
 		public void Stop()
 		{
-			// Unpauses first so that a worker blocked in CanContinue wakes up and sees the stop.
+			// Stop is set before unpausing, so a worker blocked in CanContinue wakes up and sees it.
+			stop.Set();
 			PauseUnSet();
 			if (OnStop != null)
 				OnStop();
-			stop.Set();
 		}
 
 		/// <summary>
