@@ -306,6 +306,7 @@ namespace DataConvertor
 		}
 
 		public event RunExcelConverter RunConverter;
+		private bool _onTaskFinishedSet;
 
 		public void RunImport()
 		{
@@ -328,15 +329,17 @@ namespace DataConvertor
 				simpleImporter.PathForSaveClp = Path.Combine(UtilSmall.ApplicationDataDirectory, "Test" + UtilSmall.TimeLabelGet() + ".clp");
 				simpleImporter.DemoMode = this.DemoMode;
 
-				// A new handler is added on every RunImport call and is never removed. After
-				// repeated runs, one failure can show the error box several times.
-				simpleImporter.OnTaskFinished += (o) =>
-				{
-					if (!simpleImporter.FinishedWithSuccess)
+				// The handler is added on the first RunImport call only, so a failure shows the
+				// error box once.
+				if (!_onTaskFinishedSet)
+					simpleImporter.OnTaskFinished += (o) =>
 					{
-						LogView.MsgBoxStop(SimpleWrapperResource.Error);
-					}
-				};
+						if (!simpleImporter.FinishedWithSuccess)
+						{
+							LogView.MsgBoxStop(SimpleWrapperResource.Error);
+						}
+					};
+				_onTaskFinishedSet = true;
 
 				// When a RunConverter handler is attached, it replaces the built-in importer run.
 				// The importer properties are still set first, so the handler can use them.
@@ -412,6 +415,10 @@ namespace DataConvertor
 
 		private void tbOther_TextChanged(object sender, EventArgs e)
 		{
+			// With "other" already chosen no CheckedChanged follows, so the typed delimiter is
+			// taken here.
+			if (rbOther.Checked)
+				rbDelimiter_CheckedChanged(rbOther, e);
 			rbOther.Checked = true;
 		}
 
@@ -618,12 +625,13 @@ namespace DataConvertor
 							case ';':
 								rbSemicolon.Checked = true;
 								break;
-							// Any delimiter other than tab, comma or semicolon selects "other" and
-							// fills its text box. The text box's change handler also checks
+							// Any delimiter other than tab, comma or semicolon fills the "other" text
+							// box before "other" is selected, so its handler reads this delimiter
+							// and not an older text. The text box's change handler also checks
 							// rbOther.
 							default:
-								rbOther.Checked = true;
 								tbOther.Text = Delimiter.ToString();
+								rbOther.Checked = true;
 								break;
 						}
 					}

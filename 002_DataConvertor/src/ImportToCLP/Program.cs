@@ -26,7 +26,7 @@ namespace ImportToCLP
                     }
                     else
                     {
-                        MessageBox.Show("Ошибка записи в реестр.\\r\\nПрограмма может работать не правильно.", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
+                        MessageBox.Show("Ошибка записи в реестр.\r\nПрограмма может работать не правильно.", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
                     }
                 };
             };

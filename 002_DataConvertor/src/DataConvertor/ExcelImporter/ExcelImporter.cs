@@ -253,25 +253,32 @@ namespace DataConvertor.ExcelImporter
         public void CsvExportOld(string exportToCsvFile)
         {
             Application excel = new Application();
-            excel.DisplayAlerts = false;
-            excel.Workbooks.Open(TemplateSettings.ExcelFile);
-            Workbook thisWorkbook = excel.Workbooks[1];
-            LateBindingApi.VBIDE.VBComponent vbaModule = thisWorkbook.VBProject.VBComponents.Add(
-                LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
-            vbaModule.Name = "MyNewCodeModule";
-            string myCode = CatalogLoader.Properties.Resources.ExcelCsvExport;
-            myCode = myCode.Replace(@"d:\test.txt", exportToCsvFile);
-            vbaModule.CodeModule.InsertLines(1, myCode);
-            // Application.Run takes the macro name plus up to 30 optional arguments, and all of
-            // them are passed as Missing.
-            excel.Run("CatalogLoader_ExcelCsvExport", Missing.Value, Missing.Value, Missing.Value,
-                Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
-                Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
-                Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
-                Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
-                Missing.Value);
-            thisWorkbook.Close();
-            excel.Quit();
+            // Excel is quit, and so the workbook closed, when a step below fails too.
+            try
+            {
+                excel.DisplayAlerts = false;
+                excel.Workbooks.Open(TemplateSettings.ExcelFile);
+                Workbook thisWorkbook = excel.Workbooks[1];
+                LateBindingApi.VBIDE.VBComponent vbaModule = thisWorkbook.VBProject.VBComponents.Add(
+                    LateBindingApi.VBIDE.Enums.Vbext_ComponentType.vbext_ct_StdModule);
+                vbaModule.Name = "MyNewCodeModule";
+                string myCode = CatalogLoader.Properties.Resources.ExcelCsvExport;
+                myCode = myCode.Replace(@"d:\test.txt", exportToCsvFile);
+                vbaModule.CodeModule.InsertLines(1, myCode);
+                // Application.Run takes the macro name plus up to 30 optional arguments, and all of
+                // them are passed as Missing.
+                excel.Run("CatalogLoader_ExcelCsvExport", Missing.Value, Missing.Value, Missing.Value,
+                    Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
+                    Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
+                    Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
+                    Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
+                    Missing.Value);
+                thisWorkbook.Close();
+            }
+            finally
+            {
+                excel.Quit();
+            }
         }
 
         public override void MainProcess(object[] parameters, out object result)
