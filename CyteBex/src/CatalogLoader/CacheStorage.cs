@@ -234,7 +234,7 @@ namespace CatalogLoader
 
             using (MySqlCommand sqlCommand = _mysqlConection.CreateCommand())
             {
-                string sqlStr = string.Format("INSERT INTO CacheData (Url, Html) VALUES (@Url, @Html) ON DUPLICATE KEY UPDATE Html = @Html");
+                string sqlStr = "INSERT INTO CacheData (Url, Html) VALUES (@Url, @Html) ON DUPLICATE KEY UPDATE Html = @Html";
                 // Stored as UTF-8 bytes in a longblob. MySqlLoad decodes with the same encoding.
                 var valBytes = Encoding.UTF8.GetBytes(val);
                 sqlCommand.CommandText = sqlStr;

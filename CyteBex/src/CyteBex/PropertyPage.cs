@@ -32,7 +32,7 @@ namespace CyteBex
             get
             {
                 // The default title is the runtime class name.
-                return this.GetType().Name; ;
+                return this.GetType().Name;
             }
         }
         public virtual Image Image
