@@ -30,13 +30,12 @@ namespace CyteBex
                 Stream stream = webClient.OpenRead(versionUrl);
                 using (StreamReader reader = new StreamReader(stream))
                 {
-                    while (!(reader.Peek() == -1))
+                    while (reader.Peek() != -1)
                     {
                         line = reader.ReadLine();
                         lines.Add(line);
                     }
 
-                    string fileText = String.Empty;
                     File.WriteAllLines(@"newversion.info", lines);
 
                     string[] verionNumbersWeb = lines[0].Split('.');
@@ -81,10 +80,8 @@ namespace CyteBex
         {
             if (File.Exists("catalogLoaderUpdate.exe"))
             {
-                Process updateProc = Process
-                    .Start(new ProcessStartInfo() { FileName = @"catalogLoaderUpdate.exe", Verb = "runas" });
-                Process currentProc = Process.GetCurrentProcess();
-                currentProc.Kill();
+                Process.Start(new ProcessStartInfo() { FileName = @"catalogLoaderUpdate.exe", Verb = "runas" });
+                Process.GetCurrentProcess().Kill();
             }
         }
     }
