@@ -453,7 +453,6 @@ namespace CyteBex
         /// </summary>
         public bool GetAttributeValueBoolean(string attrName, out bool val)
         {
-            val = false;
             string valstring = GetAttributeValue(attrName, "");
             val = valstring == "1";
             return valstring.Length > 0;
@@ -477,7 +476,6 @@ namespace CyteBex
 
         public bool GetAttributeValueInt(string attrName, out int val)
         {
-            val = 0;
             string valstring = GetAttributeValue(attrName, "");
             return IntGetFromString(valstring, out val);
         }
@@ -487,8 +485,6 @@ namespace CyteBex
         /// </summary>
         public static bool IntGetFromString(string s, out int val)
         {
-            val = 0;
-
             s = SpacesRemoveFromStr(s);
 
             return int.TryParse(s, NumberStyles.Any, CultureGet(), out val);
