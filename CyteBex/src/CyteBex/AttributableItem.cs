@@ -539,23 +539,20 @@ namespace CyteBex
         {
             try
             {
-                using (MemoryStream memStream = new MemoryStream(blob))
-                {
-                    var p2 = Deserialize(blob);
+                var p2 = Deserialize(blob);
 
-                    if (loadMode == LoadMode.LoadAll)
+                if (loadMode == LoadMode.LoadAll)
+                {
+                    ai.Attributes = p2.Attributes;
+                }
+                else
+                {
+                    //skip defined
+                    foreach (var pair in p2.Attributes)
                     {
-                        ai.Attributes = p2.Attributes;
-                    }
-                    else
-                    {
-                        //skip defined
-                        foreach (var pair in p2.Attributes)
-                        {
-                            // Keys from the blob overwrite matching keys in ai. Keys only in ai
-                            // are kept.
-                            ai.Attributes[pair.Key] = pair.Value;
-                        }
+                        // Keys from the blob overwrite matching keys in ai. Keys only in ai
+                        // are kept.
+                        ai.Attributes[pair.Key] = pair.Value;
                     }
                 }
             }
@@ -577,10 +574,6 @@ namespace CyteBex
                         foreach (var pair in p3)
                         {
                             ai.Attributes[pair.Key] = pair.Value;
-                            if (!ai.Attributes.ContainsKey(pair.Key))
-                            {
-                                ai.Attributes[pair.Key] = pair.Value;
-                            }
                         }
                     }
                 }
@@ -617,10 +610,7 @@ namespace CyteBex
         public Dictionary<string, string> Attributes = new Dictionary<string, string>();
         private static AttributableItem Deserialize(byte[] blob)
         {
-            var ms = new MemoryStream(blob);
-            {
-                return Deserialize(ms);
-            }
+            return Deserialize(new MemoryStream(blob));
         }
 
         static AttributableItem Deserialize(Stream stream)
