@@ -104,8 +104,8 @@ namespace CyteBex
         /// </summary>
         public void RemoveEmptyAttributes()
         {
-            List<string> toBeRemoved = Attributes.Keys.ToList<string>();
-            foreach (string atr in toBeRemoved)
+            List<string> keys = Attributes.Keys.ToList<string>();
+            foreach (string atr in keys)
             {
                 if (string.IsNullOrEmpty(GetAttributeValue(atr)))
                 {
@@ -138,10 +138,10 @@ namespace CyteBex
             if (str.Length <= len)
                 return str;
 
-            string hashC = str.GetHashCode().ToString();
-            string resultTH = str.Substring(0, len - hashC.Length);
-            resultTH += hashC;
-            return resultTH;
+            string hashText = str.GetHashCode().ToString();
+            string result = str.Substring(0, len - hashText.Length);
+            result += hashText;
+            return result;
         }
 
         /// <summary>
@@ -539,16 +539,16 @@ namespace CyteBex
         {
             try
             {
-                var p2 = Deserialize(blob);
+                var loaded = Deserialize(blob);
 
                 if (loadMode == LoadMode.LoadAll)
                 {
-                    ai.Attributes = p2.Attributes;
+                    ai.Attributes = loaded.Attributes;
                 }
                 else
                 {
                     //skip defined
-                    foreach (var pair in p2.Attributes)
+                    foreach (var pair in loaded.Attributes)
                     {
                         // Keys from the blob overwrite matching keys in ai. Keys only in ai
                         // are kept.
@@ -563,15 +563,15 @@ namespace CyteBex
                 {
                     var binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Binder = new LegacyAttributesBinder();
-                    var p3 = binaryFormatter.Deserialize(memStream) as Dictionary<string, string>;
+                    var legacyAttributes = binaryFormatter.Deserialize(memStream) as Dictionary<string, string>;
 
                     if (loadMode == LoadMode.LoadAll)
                     {
-                        ai.Attributes = p3;
+                        ai.Attributes = legacyAttributes;
                     }
                     else
                     {
-                        foreach (var pair in p3)
+                        foreach (var pair in legacyAttributes)
                         {
                             ai.Attributes[pair.Key] = pair.Value;
                         }
