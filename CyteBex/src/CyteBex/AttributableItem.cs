@@ -435,7 +435,7 @@ namespace CyteBex
             {
                 result.Append(stringArray[i]);
                 if (i < stringArray.Count - 1)
-                    result.Append("[next]");
+                    result.Append(UtilSmall.CNT_DELIMETER_NEXT);
             }
             SetAttributeValue(attrName, result.ToString());
         }
@@ -443,7 +443,7 @@ namespace CyteBex
         public List<string> GetAttributeArray(string attrName)
         {
             string val = GetAttributeValue(attrName);
-            string[] vals = UtilSmall.GetParts(val, "[next]");
+            string[] vals = UtilSmall.GetParts(val, UtilSmall.CNT_DELIMETER_NEXT);
             return vals.ToList<string>();
         }
 

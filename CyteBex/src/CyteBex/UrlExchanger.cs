@@ -51,7 +51,7 @@ namespace CyteBex
 				return;
 			}
 
-			var parts = encodedStr.GetParts("[next]");
+			var parts = encodedStr.GetParts(UtilSmall.CNT_DELIMETER_NEXT);
 			if (parts.Length > 0)
 			{
 				Url = parts[0].Replace(URL_prefix, "");
