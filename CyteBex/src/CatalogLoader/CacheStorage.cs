@@ -112,10 +112,10 @@ namespace CatalogLoader
                 Directory.CreateDirectory(hashPath);
             }
 
-            string cacheUrl = hashChars[hashChars.Length - 1].ToString();
+            string fileStem = hashChars[hashChars.Length - 1].ToString();
             // The distinct extension lets a good copy and a bad marker for one URL coexist.
-            string markedAsbad = markedAsBad ? ".bad" : ".html";
-            string path = Path.Combine(hashPath, cacheUrl + markedAsbad);
+            string extension = markedAsBad ? ".bad" : ".html";
+            string path = Path.Combine(hashPath, fileStem + extension);
 
             return path;
         }
@@ -128,9 +128,8 @@ namespace CatalogLoader
             if (url.Length <= 250)
                 return url;
 
-            int u = url.GetHashCode();
-            string result = url.Substring(0, 240) + u.ToString();
-            return result;
+            int hash = url.GetHashCode();
+            return url.Substring(0, 240) + hash.ToString();
         }
 
 

@@ -69,13 +69,13 @@ namespace CyteBex
                 if (intMiddleIndex > -1)
                 {
                     middle = sAct.Substring(0, intMiddleIndex);
-                    // len - in characters ; temp.Length - in bytes. 
-                    int rr = Enc.GetByteCount(middle);
+                    // intMiddleIndex is in characters; middleByteCount is in bytes.
+                    int middleByteCount = Enc.GetByteCount(middle);
 
                     // The returned text runs up to and includes the match.
                     middle = sAct.Substring(0, intMiddleIndex + subString.Length);
 
-                    int intResult = startIndex + bomLength + rr;
+                    int intResult = startIndex + bomLength + middleByteCount;
                     return intResult;
                 }
             }

@@ -269,13 +269,10 @@ namespace CyteBex
                     System.IO.Directory.CreateDirectory(userPath);
                     foreach (string f in System.IO.Directory.GetFiles(templatePath))
                     {
-                        string sourceFullPathName = f;
-                        // Despite its name, destFullPathName rebuilds the source path inside
-                        // templatePath, so the copy still reads from the template.
-                        string destFullPathName = System.IO.Path.Combine(templatePath, System.IO.Path.GetFileName(f));
-                        string destReplaceFullPathName = System.IO.Path.Combine(userPath, System.IO.Path.GetFileName(f));
-                        if (!System.IO.File.Exists(destReplaceFullPathName))
-                            System.IO.File.Copy(destFullPathName, destReplaceFullPathName, false);
+                        string sourceFullPathName = System.IO.Path.Combine(templatePath, System.IO.Path.GetFileName(f));
+                        string destFullPathName = System.IO.Path.Combine(userPath, System.IO.Path.GetFileName(f));
+                        if (!System.IO.File.Exists(destFullPathName))
+                            System.IO.File.Copy(sourceFullPathName, destFullPathName, false);
                     }
                 }
             }
