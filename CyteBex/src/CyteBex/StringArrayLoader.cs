@@ -110,7 +110,7 @@ namespace CyteBex
 						}
 						else if (fi.FieldType == typeof(string))
 						{
-							fi.SetValue(o, Convert.ToString(val));
+							fi.SetValue(o, val);
 						}
 					}
 				}

@@ -456,10 +456,7 @@ namespace CyteBex
             else
             {
                 WebClient wc;
-                if (WebAccessCheck(out wc))
-                {
-                }
-                else
+                if (!WebAccessCheck(out wc))
                 {
                     ProxyInfoDlg dlg = new ProxyInfoDlg();
                     if (dlg.ShowDialog() == DialogResult.OK)
