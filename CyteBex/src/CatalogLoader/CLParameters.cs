@@ -67,9 +67,8 @@ namespace CatalogLoader
 
         public string Verbose()
         {
-            string s = $"CacheMode:{CacheMode}, MySQLCacheConnectionString:{MySQLCacheConnectionString}, BaseFolder:{BaseFolder}"+
+            return $"CacheMode:{CacheMode}, MySQLCacheConnectionString:{MySQLCacheConnectionString}, BaseFolder:{BaseFolder}"+
                 $", DatabaseProvider:{DatabaseProvider}";
-            return s;
         }
 
         public void RestoreDefaults()

@@ -115,9 +115,7 @@ namespace CatalogLoader
             string fileStem = hashChars[hashChars.Length - 1].ToString();
             // The distinct extension lets a good copy and a bad marker for one URL coexist.
             string extension = markedAsBad ? ".bad" : ".html";
-            string path = Path.Combine(hashPath, fileStem + extension);
-
-            return path;
+            return Path.Combine(hashPath, fileStem + extension);
         }
         /// <summary>
         /// Keeps the key within varchar(255). 240 chars plus a hash code of up to 11 chars is at

@@ -175,9 +175,7 @@ namespace CyteBex
             }
 
             string tfName = "[[[" + templateField + "]]]";
-            string resultstr = lineTemplate.Replace(tfName, fieldValue);
-
-            return resultstr;
+            return lineTemplate.Replace(tfName, fieldValue);
         }
 
         public void Init(AttributableItem ai)
@@ -334,8 +332,7 @@ namespace CyteBex
         /// </summary>
         public static IFormatProvider CultureGet()
         {
-            CultureInfo alarmcultureinfo = new CultureInfo("en-US");
-            return alarmcultureinfo;
+            return new CultureInfo("en-US");
         }
 
         /// <summary>
@@ -365,9 +362,7 @@ namespace CyteBex
             // Fixed "." separator so the output does not depend on the thread culture.
             NumberFormatInfo n = new NumberFormatInfo() { NumberDecimalSeparator = ".", };
 
-            string result = digital.ToString(n);
-
-            return result;
+            return digital.ToString(n);
         }
         
     	public bool GetAttributeValueDouble(string attrName, out double val)
@@ -386,8 +381,7 @@ namespace CyteBex
             if (string.IsNullOrWhiteSpace(numericalString))
                 return false;
 
-            bool result = Double.TryParse(NonDigitalsRemoveFromString(numericalString), NumberStyles.Any, CultureInfo.InvariantCulture, out value);
-            return result;
+            return Double.TryParse(NonDigitalsRemoveFromString(numericalString), NumberStyles.Any, CultureInfo.InvariantCulture, out value);
 
         }
 
@@ -492,8 +486,7 @@ namespace CyteBex
 
         public static string SpacesRemoveFromStr(string stringWithSpaces)
         {
-            string digital = stringWithSpaces.Replace(" ", "");
-            return digital;
+            return stringWithSpaces.Replace(" ", "");
         }
 
         public static byte[] Save(AttributableItem item)
@@ -651,11 +644,7 @@ namespace CyteBex
 
         public virtual string Dump()
         {
-            string delimeter = ": ";
-            string NewLine = "\r\n";
-
-            string result = Dump(delimeter, NewLine);
-            return result;
+            return Dump(": ", "\r\n");
         }
 
         /// <summary>

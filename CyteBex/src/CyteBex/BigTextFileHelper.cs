@@ -75,8 +75,7 @@ namespace CyteBex
                     // The returned text runs up to and includes the match.
                     middle = sAct.Substring(0, intMiddleIndex + subString.Length);
 
-                    int intResult = startIndex + bomLength + middleByteCount;
-                    return intResult;
+                    return startIndex + bomLength + middleByteCount;
                 }
             }
 

@@ -64,9 +64,7 @@ namespace CyteBex
         }
         static string FilePathGet()
         {
-            string binDir = UtilSmall.ApplicationBinaryDirectory;
-            string fileName = Path.Combine(binDir, @"CyteBexSettings.xml");
-            return fileName;
+            return Path.Combine(UtilSmall.ApplicationBinaryDirectory, @"CyteBexSettings.xml");
         }
     }
 }

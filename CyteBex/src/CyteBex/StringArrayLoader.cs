@@ -71,9 +71,7 @@ namespace CyteBex
 		{
 			Dictionary<string, string> k2vs = DictionaryName2ValueGet(o, ignoreConstants);
 
-			string res = Object2String(k2vs);
-
-			return res;
+			return Object2String(k2vs);
 		}
 
 		public static void LoadFromDictionary(Dictionary<string, string> k2v, object o)

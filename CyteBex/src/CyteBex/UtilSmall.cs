@@ -117,8 +117,7 @@ namespace CyteBex
                             return _applicationDataDirectory = settings.ApplicationDataDirectory;
                         }
 
-                        var appDir = ApplicationDataDirectoryDefaultGet();
-                        _applicationDataDirectory = appDir;                        
+                        _applicationDataDirectory = ApplicationDataDirectoryDefaultGet();
                     }
                 }
                 return _applicationDataDirectory;
@@ -200,8 +199,7 @@ namespace CyteBex
                 try
                 {
                     UriBuilder uri = new UriBuilder(codeBase);
-                    string path = System.IO.Path.GetDirectoryName(uri.Uri.LocalPath);
-                    return path;
+                    return System.IO.Path.GetDirectoryName(uri.Uri.LocalPath);
                 }
                 catch (System.Exception ex)
                 {
@@ -229,8 +227,7 @@ namespace CyteBex
         public const string SCHEDULER_SETTINGS_DIRECTORY = "SchedulerSettings";
         public static string SchedulerSettingsRootPathGet()
         {
-            string retVal = System.IO.Path.Combine(ApplicationDataDirectory, SCHEDULER_SETTINGS_DIRECTORY);
-            return retVal;
+            return System.IO.Path.Combine(ApplicationDataDirectory, SCHEDULER_SETTINGS_DIRECTORY);
         }
 
         /// <summary>
@@ -241,17 +238,13 @@ namespace CyteBex
         {
             string localSettingsFolder = System.IO.Path.Combine(ApplicationDataDirectory, CNT_LOCAL_SETTINGS_FOLDER);
             System.IO.Directory.CreateDirectory(localSettingsFolder);
-            string retVal = System.IO.Path.Combine(localSettingsFolder, sku + ".grabSettings");
-
-            return retVal;
+            return System.IO.Path.Combine(localSettingsFolder, sku + ".grabSettings");
         }
         public static string GrabCatalogLocalFile(string sku)
         {
             string localSettingsFolder = System.IO.Path.Combine(ApplicationDataDirectory, CNT_LOCAL_SETTINGS_FOLDER);
             System.IO.Directory.CreateDirectory(localSettingsFolder);
-            string retVal = System.IO.Path.Combine(localSettingsFolder, sku + ".grabCatalog");
-
-            return retVal;
+            return System.IO.Path.Combine(localSettingsFolder, sku + ".grabCatalog");
         }
 
         /// <summary>
@@ -585,14 +578,12 @@ namespace CyteBex
 
         public static string TimeLabelGet(DateTime dt)
         {
-            string label = dt.ToString("yyyyMMdd_HHmmss");
-            return label;
+            return dt.ToString("yyyyMMdd_HHmmss");
         }
 
         public static string TimeLabelGet()
         {
-            string label = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-            return label;
+            return DateTime.Now.ToString("yyyyMMdd_HHmmss");
         }
 
         /// <summary>
@@ -608,8 +599,7 @@ namespace CyteBex
             {
                 label = "_" + TimeLabelGet();
             }
-            string ret = fileNameWithoutExtension + label + fileExtension;
-            return ret;
+            return fileNameWithoutExtension + label + fileExtension;
         }
 
         /// <summary>
@@ -753,8 +743,7 @@ namespace CyteBex
             var mimeType = CatalogLoader.MimeTypes.ContentTypeByExtensionGet(imageName);
             // Adds ".jpg" when no MIME type is known for the name. For example "photo" becomes
             // "photo.jpg" and "photo.png" stays as it is.
-            var retVal = string.IsNullOrEmpty(mimeType) ? string.Format("{0}.jpg", imageName) : imageName;
-            return retVal;
+            return string.IsNullOrEmpty(mimeType) ? string.Format("{0}.jpg", imageName) : imageName;
         }
 
         public static string GetFileNameFromUrl(string formattedValue)
@@ -785,8 +774,7 @@ namespace CyteBex
             // keeps characters such as ']' and '\' literal inside the character class.
             string invalidChars = string.Format("{0}{1}", new string(Path.GetInvalidFileNameChars()), new string(Path.GetInvalidPathChars()));
             Regex removeInvalidChars = new Regex(string.Format("[{0}]", Regex.Escape(invalidChars)));
-            string res = removeInvalidChars.Replace(origFile, "_");
-            return res;
+            return removeInvalidChars.Replace(origFile, "_");
         }
 
         /// <summary>
@@ -955,8 +943,7 @@ namespace CyteBex
             // "1.7GHz/1 gb DDR3" -> "17/1 gb DDR3"
             numericalValue = System.Text.RegularExpressions.Regex.Replace(numericalValue, @"((?<=\D)\.)|(\.(?=\D))", "", System.Text.RegularExpressions.RegexOptions.Compiled);
             numericalValue = System.Text.RegularExpressions.Regex.Replace(numericalValue, @"[^\-\d\.]", "", System.Text.RegularExpressions.RegexOptions.Compiled);
-            double retValue = Convert.ToDouble(numericalValue, CultureInfo.InvariantCulture);
-            return retValue;
+            return Convert.ToDouble(numericalValue, CultureInfo.InvariantCulture);
 
         }
 
