@@ -731,7 +731,7 @@ namespace CyteBex
                 }
                 return ret;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 return images;
             }

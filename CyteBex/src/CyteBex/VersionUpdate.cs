@@ -62,7 +62,7 @@ namespace CyteBex
                     return false;
                 }
             }
-            catch (WebException webExp)
+            catch (WebException)
             {
                 return false;
             }
