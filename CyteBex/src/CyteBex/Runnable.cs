@@ -270,7 +270,7 @@ namespace CyteBex
             this.m_ti.stop.Set();
             if (_thread != null)
             {
-                status = _thread.Join(10000);
+                status = _thread.Join(TaskInfo.CNT_THREAD_WAIT_ON_STOP);
                 if (!status)
                 {
                     _thread.Abort();
