@@ -55,13 +55,13 @@ namespace CyteBex
 
 		#region static instanceMain
 
-		private static TaskInfo _instanceMaint;
+		private static TaskInfo _instanceMain;
 
 		public static TaskInfo InstanceMainGet()
 		{
 			// Lazily created and not locked, so two threads calling this at once could each build
 			// an instance.
-			return _instanceMaint ?? (_instanceMaint = new TaskInfo());
+			return _instanceMain ?? (_instanceMain = new TaskInfo());
 		}
 
 		#endregion
