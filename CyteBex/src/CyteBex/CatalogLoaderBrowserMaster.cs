@@ -83,8 +83,7 @@ namespace CyteBex
 			{
 				m_ti.AddLogError("IsBrowserFileExists: Файл CatalogLoaderBrowser.exe не найден. Обратитесь к разработчикам");
 			}
-			byte[] wBuf = Encoding.UTF8.GetBytes(res == null ? "" : res);
-            return wBuf;
+			return Encoding.UTF8.GetBytes(res == null ? "" : res);
 
         }
 
@@ -363,8 +362,7 @@ namespace CyteBex
 			{
 				// Line breaks inside the Base64 block are whitespace, which FromBase64String
 				// ignores.
-				var content = Encoding.UTF8.GetString(Convert.FromBase64String(contentB64));
-				return content;
+				return Encoding.UTF8.GetString(Convert.FromBase64String(contentB64));
 			}
 			catch (Exception ex)
 			{
@@ -382,8 +380,7 @@ namespace CyteBex
 			var posEnd = buffer.IndexOf(CNT_END);
 			if (posStart > -1 && posEnd > -1 && posEnd > posStart)
 			{
-				var str = buffer.Substring(posStart + CNT_START.Length, posEnd - posStart - CNT_START.Length);
-				return str;
+				return buffer.Substring(posStart + CNT_START.Length, posEnd - posStart - CNT_START.Length);
 			}
 			// Missing or misordered markers give an empty string.
 			return "";
@@ -494,8 +491,7 @@ namespace CyteBex
 
         public bool ProxyIsValid()
         {
-            string proxyString = ToString();
-            return ProxyIsValid(proxyString);
+            return ProxyIsValid(ToString());
         }
 
         /// <summary>

@@ -15,8 +15,7 @@ namespace CyteBex
         {
             get
             {
-                string pth2cfg = Path.Combine(UtilSmall.ApplicationDataDirectory, "LogView.config");
-                return pth2cfg;
+                return Path.Combine(UtilSmall.ApplicationDataDirectory, "LogView.config");
             }
         }
 

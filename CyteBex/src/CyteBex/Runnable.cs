@@ -303,8 +303,7 @@ namespace CyteBex
         {
             get
             {
-                string sTimeLabel = UtilSmall.TimeLabelGet(this.StartTime);
-                return sTimeLabel;
+                return UtilSmall.TimeLabelGet(this.StartTime);
             }
         }
 

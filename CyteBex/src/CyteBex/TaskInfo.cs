@@ -402,12 +402,10 @@ namespace CyteBex
 				// Default name is one file per prefix, product, day and process id, e.g.
 				// "XShop_2020-01-31_4120.txt"; it is fixed on the first write, so a run past
 				// midnight keeps the first day's file.
-				string s = Path.Combine(LogDirectory,
+				lfn = Path.Combine(LogDirectory,
 						String.Format("{0}{1}_{2}_{3}.txt", PrefixOfLogFile, Application.ProductName,
 							DateTime.Now.ToString("yyyy-MM-dd"), Process.GetCurrentProcess().Id));
-				string lfn1 = s;
-				LogFileNameCustom = s;
-				lfn = lfn1;
+				LogFileNameCustom = lfn;
 			}
 
 			// One lock for the whole type serialises appends from every instance and thread.
