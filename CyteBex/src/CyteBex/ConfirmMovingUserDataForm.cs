@@ -52,7 +52,7 @@ namespace CyteBex
 			{
 				this._needShowMsg = value;
 				RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("Software\\catalogvendor.example\\CatalogLoader\\OtherSettings");
-				registryKey.SetValue(string.Format("show_msg_replace_user_data_{0}", this._skuProduct.ToLower()), (object)this._needShowMsg);
+				registryKey.SetValue(string.Format("show_msg_replace_user_data_{0}", this._skuProduct.ToLower()), this._needShowMsg);
 				registryKey.Close();
 			}
 		}

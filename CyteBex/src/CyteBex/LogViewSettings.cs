@@ -67,7 +67,7 @@ namespace CyteBex
         public void Load()
         {
             if (File.Exists (LogViewCfgFileName))
-                StringArrayLoader.LoadFromFile(LogViewCfgFileName, (object)this);
+                StringArrayLoader.LoadFromFile(LogViewCfgFileName, this);
         }
     }
 }
