@@ -53,7 +53,7 @@ namespace CyteBex
             // A null or empty argument falls back to the stored culture name; both thread cultures
             // are then set from the same name, so number and date formatting follow the interface
             // language.
-            string currentCulture = Default;
+            string currentCulture;
             if (!string.IsNullOrEmpty(culture))
             {
                 currentCulture = culture;
@@ -63,8 +63,7 @@ namespace CyteBex
                 currentCulture = UTexts.InstanceGet().CultureName;
             }
 
-            // GetCultureInfo throws for an unknown culture name, and also when the stored name is
-            // empty, since the initial default is overwritten in both branches.
+            // GetCultureInfo throws for an unknown culture name.
             System.Threading.Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo(currentCulture);
             System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo(currentCulture);
         }

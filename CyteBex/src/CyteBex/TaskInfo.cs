@@ -201,8 +201,7 @@ namespace CyteBex
 		/// </summary>
 		public static string ExceptionDescriptionGet(Exception ex)
 		{
-			string res;
-			res = ex.ToString();
+			string res = ex.ToString();
 			if (ex.InnerException != null)
 				res += "\r\nInnerException: " + ex.InnerException;
 			var webException = ex as System.Net.WebException;
@@ -449,7 +448,7 @@ namespace CyteBex
 			if (_externalStatusInformer == null)
 			{
 				_externalStatusInformer = new TaskInfoSetExternalStatus(this.ExternalInfoProcessId, ExternalInfoSqlConnectionString, this);
-			};
+			}
 
 			_externalStatusInformer.SendInfoToDb(_progressValue, _progressText);
 		}
