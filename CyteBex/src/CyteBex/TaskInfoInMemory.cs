@@ -12,10 +12,10 @@ namespace CyteBex
 
 		public override void WriteToFolder(string str)
 		{
-			var l2 = System.DateTime.Now.ToString("HH:mm:ss") + " - " + str + "\r\n";
-			Debug.Print(l2);
+			var line = DateTime.Now.ToString("HH:mm:ss") + " - " + str + "\r\n";
+			Debug.Print(line);
 
-			Log += l2;
+			Log += line;
 		}
 	}
 }
