@@ -20,7 +20,7 @@ namespace CyteBex
 
             InitializeComponent();
 
-            FormClosing += MainForm_FormClosing;
+            FormClosing += LogView_FormClosing;
             FormClosed += LogView_FormClosed;
             // Values are copied to the control only on Load. Set RunnableProcess and
             // EmbeddedProjectName before showing the form, because later changes do not reach the
@@ -40,7 +40,7 @@ namespace CyteBex
         {
         }
 
-        void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+        void LogView_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The window refuses to close while a task is active and asks the user to stop it
             // first.
