@@ -12,7 +12,7 @@ namespace CyteBex
         [NonSerialized]
         private static LoggingActionsStack _instance;
 
-        private static TaskInfo.LogAdded lm;
+        private static TaskInfo.LogAdded _logAddedHandler;
 
         #region singleton
 
@@ -26,8 +26,8 @@ namespace CyteBex
             if (_instance == null)
             {
                 // One handler at a time: the one of a cleared instance is removed.
-                TaskInfo.OnLogAddedGlobal -= lm;
-                TaskInfo.OnLogAddedGlobal += lm = (logEntry) =>
+                TaskInfo.OnLogAddedGlobal -= _logAddedHandler;
+                TaskInfo.OnLogAddedGlobal += _logAddedHandler = (logEntry) =>
                     {
                         if (logEntry != null && logEntry.MessageCost == LogEntry.MessageCostEnum.Error)
                             ActionAdd(logEntry.Message);
@@ -78,16 +78,16 @@ namespace CyteBex
                 parentControlName = ControlNameGet(control.Parent);
             }
 
-            string parentParenControlName = "";
+            string grandParentControlName = "";
             if (control.Parent != null && control.Parent.Parent != null)
             {
-                parentParenControlName = ControlNameGet(control.Parent.Parent);
+                grandParentControlName = ControlNameGet(control.Parent.Parent);
             }
 
             string actionString = "";
-            if (!string.IsNullOrEmpty(parentParenControlName))
+            if (!string.IsNullOrEmpty(grandParentControlName))
             {
-                actionString = string.Format("{0}->{1}->{2}", parentParenControlName, parentControlName, controlName);
+                actionString = string.Format("{0}->{1}->{2}", grandParentControlName, parentControlName, controlName);
             }
             else if (!string.IsNullOrEmpty(parentControlName))
             {
@@ -158,12 +158,12 @@ namespace CyteBex
             if (string.Equals(_previousUserAction, action))
                 return;
 
-            List<string> _userActionsList = InstanceGet()._userActionsList;
+            List<string> userActionsList = InstanceGet()._userActionsList;
 
             string toAdd = string.Format("{0}. [{1}] {2}",
-                _userActionsList.Count + 1, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), action);
+                userActionsList.Count + 1, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), action);
 
-            _userActionsList.Add(toAdd);
+            userActionsList.Add(toAdd);
             _previousUserAction = action;
         }
 
