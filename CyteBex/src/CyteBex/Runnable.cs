@@ -317,7 +317,7 @@ namespace CyteBex
             // Reset here and set again after the work, so WaitEnd blocks until this run finishes.
             this.m_ti.stop.Reset();
             this._finishedWithSuccess = false;
-            object objectForOnFinishError = null;
+            object result = null;
             this.m_ti.PercentValueSet(0, 0, 0);
 
             try
@@ -328,7 +328,7 @@ namespace CyteBex
                 object[] oaParams = this._runParameters as object[];
                 LogActiveVersion();
 
-                this.MainProcess(oaParams, out objectForOnFinishError);
+                this.MainProcess(oaParams, out result);
             }
             catch (WebException exWeb)
             {
@@ -377,7 +377,7 @@ namespace CyteBex
                 // A failing handler is only logged, so the second event still fires.
                 try
                 {
-                    OnTaskFinished(objectForOnFinishError);
+                    OnTaskFinished(result);
                 }
                 catch (Exception ex)
                 {
@@ -396,7 +396,7 @@ namespace CyteBex
             {
                 try
                 {
-                    OnTaskFinished2(this, objectForOnFinishError);
+                    OnTaskFinished2(this, result);
                 }
                 catch (Exception ex)
                 {
