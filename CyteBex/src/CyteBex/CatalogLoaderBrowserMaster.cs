@@ -312,11 +312,11 @@ namespace CyteBex
 
                             // ReadLine blocks, so it runs outside the lock that the caller takes
                             // when it gives up waiting.
-                            var rlin = output.ReadLine();
+                            var line = output.ReadLine();
                             // ReadLine drops line endings, so "\r\n" is added back. This keeps
                             // CNT_START and CNT_END, which contain line breaks, findable in
                             // buffer.
-                            buffer += rlin +"\r\n";
+                            buffer += line +"\r\n";
 
                             Thread.Yield();
                         }
