@@ -80,7 +80,7 @@ namespace CyteBex
             bool siteSearchPluginsExistsUser = DirectoryExists(dirNames[6]);
 
             // проверка, есть ли данные пользователя в новом месте
-            bool userDataExistsUser = (!cacheExistsUser && !databasesExistsUser && !exportFilesExistsUser && !imageStorExistsUser && !localSettingsExistsUser && !siteSearchPluginsExistsUser);
+            bool noUserDataInNewPlace = (!cacheExistsUser && !databasesExistsUser && !exportFilesExistsUser && !imageStorExistsUser && !localSettingsExistsUser && !siteSearchPluginsExistsUser);
 
             bool cacheExists = DirectoryExists(dirNames[0], false);
             bool databasesExists = DirectoryExists(dirNames[1], false);
@@ -90,10 +90,9 @@ namespace CyteBex
             bool siteSearchPluginsExists = DirectoryExists(dirNames[6], false);
 
             // проверка, есть ли данные пользователя в старом местею
-            bool userDataExists = (!cacheExists && !databasesExists && !exportFilesExists && !imageStorExists && !localSettingsExists && !siteSearchPluginsExists);
+            bool noUserDataInOldPlace = (!cacheExists && !databasesExists && !exportFilesExists && !imageStorExists && !localSettingsExists && !siteSearchPluginsExists);
 
-            // Same as userDataExistsUser && !userDataExists.
-            return !userDataExistsUser ? false : !userDataExists;
+            return noUserDataInNewPlace && !noUserDataInOldPlace;
         }
 
         public void DirectoryCopy(string sourceDirName, string destDirName, bool copySubDirs)
