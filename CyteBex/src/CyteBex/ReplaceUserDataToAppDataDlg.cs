@@ -118,15 +118,15 @@ namespace CyteBex
             FileInfo[] files = fromDir.GetFiles();
             foreach (FileInfo file in files)
             {
-                string tempPath = Path.Combine(destDirName, file.Name);
+                string destFilePath = Path.Combine(destDirName, file.Name);
                 m_ti.AddLogInfo(string.Format("File \"{0}\" is copied.", file.Name));
 
                 // Files already in the destination are kept. Copying again only fills in what is
                 // missing, so an interrupted copy can be resumed.
-                if (!File.Exists(tempPath))
+                if (!File.Exists(destFilePath))
                 {
                     m_ti.AddLogInfo(string.Format(" Start to copy the file: \"{0}\".", file.Name));
-                    file.CopyTo(tempPath, false);
+                    file.CopyTo(destFilePath, false);
                     m_ti.AddLogInfo(string.Format(" Finished copy the file: \"{0}\".", file.Name));
                 }
             }
@@ -135,9 +135,9 @@ namespace CyteBex
             {
                 foreach (DirectoryInfo subdir in subDirs)
                 {
-                    string tempPath = Path.Combine(destDirName, subdir.Name);
+                    string destSubDirPath = Path.Combine(destDirName, subdir.Name);
 
-                    DirectoryCopy(subdir.FullName, tempPath, copySubDirs);
+                    DirectoryCopy(subdir.FullName, destSubDirPath, copySubDirs);
                 }
             }
         }
