@@ -136,20 +136,20 @@ namespace CyteBex
                     }
                 }
 
-                var pi2 = type.GetProperty(p);
-                if (pi2 == null)
+                var ownProperty = type.GetProperty(p);
+                if (ownProperty == null)
                 {
                     continue;
                 }
 
                 // "$this" is the designer key for the form or control itself.
-                var obj2 = res.GetObject("$this." + pi2.Name, cultureInfo);
-                if (obj2 == null)
+                var ownValue = res.GetObject("$this." + ownProperty.Name, cultureInfo);
+                if (ownValue == null)
                 {
                     continue;
                 }
 
-                pi2.SetValue(control, obj2, null);
+                ownProperty.SetValue(control, ownValue, null);
             }
         }
 
