@@ -65,12 +65,12 @@ namespace CyteBex
 
 		private void btnNo_Click(object sender, EventArgs e)
 		{
-			base.Close();
+			Close();
 		}
 
 		private void btnYes_Click(object sender, EventArgs e)
 		{
-			base.Close();
+			Close();
 		}
 
 		/// <summary>
@@ -97,7 +97,7 @@ namespace CyteBex
 			this.btnYes = new Button();
 			this.btnNo = new Button();
 			this.checkBoxDontShowMsg = new CheckBox();
-			base.SuspendLayout();
+			this.SuspendLayout();
 			this.labelMsgTxt.AutoSize = true;
 			this.labelMsgTxt.Location = new Point(39, 24);
 			this.labelMsgTxt.Name = "labelMsgTxt";
@@ -127,22 +127,22 @@ namespace CyteBex
 			this.checkBoxDontShowMsg.TabIndex = 2;
 			this.checkBoxDontShowMsg.Text = "Больше не показывать это сообщение";
 			this.checkBoxDontShowMsg.UseVisualStyleBackColor = true;
-			base.AutoScaleDimensions = new SizeF(6f, 13f);
-			base.AutoScaleMode = AutoScaleMode.Font;
+			this.AutoScaleDimensions = new SizeF(6f, 13f);
+			this.AutoScaleMode = AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(483, 151);
-			base.Controls.Add(this.checkBoxDontShowMsg);
-			base.Controls.Add(this.btnNo);
-			base.Controls.Add(this.btnYes);
-			base.Controls.Add(this.labelMsgTxt);
-			base.FormBorderStyle = FormBorderStyle.FixedDialog;
-			base.MaximizeBox = false;
-			base.MinimizeBox = false;
-			base.Name = "ConfirmMovingUserDataForm";
+			this.Controls.Add(this.checkBoxDontShowMsg);
+			this.Controls.Add(this.btnNo);
+			this.Controls.Add(this.btnYes);
+			this.Controls.Add(this.labelMsgTxt);
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.Name = "ConfirmMovingUserDataForm";
 			this.ShowIcon = false;
-			base.StartPosition = FormStartPosition.CenterParent;
-			base.FormClosing += new FormClosingEventHandler(this.ConfirmMovingUserDataForm_FormClosing);
-			base.ResumeLayout(false);
-			base.PerformLayout();
+			this.StartPosition = FormStartPosition.CenterParent;
+			this.FormClosing += new FormClosingEventHandler(this.ConfirmMovingUserDataForm_FormClosing);
+			this.ResumeLayout(false);
+			this.PerformLayout();
 		}
 	}
 }
