@@ -108,7 +108,7 @@ namespace AnyStoreManager.Views
         {
             textBoxLinks.Text = "";
 
-            tabPageImages.Text = string.Format("Images()");
+            tabPageImages.Text = "Images()";
 
             textBoxRef.Text = "";
             textBoxName.Text = "";

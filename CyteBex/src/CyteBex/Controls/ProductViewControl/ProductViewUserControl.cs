@@ -114,7 +114,7 @@ namespace CyteBex.Controls.ProductViewControl
         public void ContentClear()
         {
             textBoxLinks.Text = "";
-            tabPageImages.Text = $"Images()";
+            tabPageImages.Text = "Images()";
             textBoxRef.Text = "";
             textBoxName.Text = "";
             numericUpDownPrice.Value = 0;
@@ -287,13 +287,13 @@ namespace CyteBex.Controls.ProductViewControl
                 // Name and URL are HTML-encoded before being put into the page, so quotes or angle
                 // brackets in them cannot break the markup. idx is the position in the list as
                 // returned by ImagesGet.
-                img += $@"
+                img += @"
                 <br>
-                Name: {"{Name}"}
+                Name: {Name}
                 <br>
-                Url: {"{src}"}
+                Url: {src}
                 <br>
-                <img src=""{"{src}"}"" max-width=400 idx={"{idx}"}>".Replace("{Name}", WebUtility.HtmlEncode(n.Value ?? ""))
+                <img src=""{src}"" max-width=400 idx={idx}>".Replace("{Name}", WebUtility.HtmlEncode(n.Value ?? ""))
  .Replace("{src}",  WebUtility.HtmlEncode(n.Key ?? ""))
  .Replace("{idx}",  i.ToString(CultureInfo.InvariantCulture));
                 i++;
