@@ -65,23 +65,23 @@ namespace CyteBex.Controls.ProductViewControl
         /// </summary>
         private void HtmlEditorInit(MSDN.Html.Editor.HtmlEditorControl ctrl)
         {
-            var t1 = ctrl.toolStripCustomTools.Items.Add("Links remove");
-            var t2 = ctrl.toolStripCustomTools.Items.Add("Images remove");
-            var t3 = ctrl.toolStripCustomTools.Items.Add("CSS classes remove");
+            var linksRemoveItem = ctrl.toolStripCustomTools.Items.Add("Links remove");
+            var imagesRemoveItem = ctrl.toolStripCustomTools.Items.Add("Images remove");
+            var cssClassesRemoveItem = ctrl.toolStripCustomTools.Items.Add("CSS classes remove");
 
-            t1.Click += delegate (object sender, EventArgs args)
+            linksRemoveItem.Click += delegate (object sender, EventArgs args)
             {
                 if (OnLinksClear != null)
                     OnLinksClear(ctrl);
             };
 
-            t2.Click += delegate(object sender, EventArgs args)
+            imagesRemoveItem.Click += delegate(object sender, EventArgs args)
             {
                 if (OnImagesClear != null)
                     OnImagesClear(ctrl);
             };
 
-            t3.Click += delegate (object sender, EventArgs args)
+            cssClassesRemoveItem.Click += delegate (object sender, EventArgs args)
             {
                 try
                 {
