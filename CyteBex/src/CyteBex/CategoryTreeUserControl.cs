@@ -219,13 +219,13 @@ namespace CyteBex
 			}
 			Product product = new Product();
 			product.Init(tag);
-			AnyStoreManager.Views.ProductView closeAllow = new AnyStoreManager.Views.ProductView()
+			AnyStoreManager.Views.ProductView view = new AnyStoreManager.Views.ProductView()
 			{
 				CloseAllow = true
 			};
-			closeAllow.ProductShow(product);
-			closeAllow.ShowDialog();
-			closeAllow.Dispose();
+			view.ProductShow(product);
+			view.ShowDialog();
+			view.Dispose();
 		}
 
 		private void treeView_AfterCheck(object sender, TreeViewEventArgs e)
