@@ -117,7 +117,7 @@ namespace CyteBex
 			{
 				this.RootCategory = root;
 			}
-			if (!(checkedFile == ""))
+			if (checkedFile != "")
 			{
 				this.CheckedFile = checkedFile;
 			}
