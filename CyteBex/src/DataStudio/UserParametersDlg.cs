@@ -70,7 +70,6 @@ namespace DataStudio
             string valueSaved;
             foreach (var parameter in parameters)
             {
-                valueSaved = "";
                 if (_userParametersFromFiles.ContainsKey(parameter.Key))
                 {
                     valueSaved = _userParametersFromFiles[parameter.Key];
