@@ -176,7 +176,7 @@ namespace AnyStoreManager.Views
         {
             // These two markers must match the ones used in the delete handler and in
             // CellContentClick. Otherwise the combination lists would not line up.
-            var combs = OriginalUiProduct.CombinationsGet("[CMB--->]", "[CMBnext]");
+            var combs = OriginalUiProduct.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
 
             combinationDataSet.CombinationDataTable.Rows.Clear();
 
@@ -456,7 +456,7 @@ namespace AnyStoreManager.Views
                                 // The product is rebuilt from the UI once per deletion. Every
                                 // selected row then edits the same combination list, which is
                                 // cleared and written back in full after each removal.
-                                var combinations = product.CombinationsGet("[CMB--->]", "[CMBnext]");
+                                var combinations = product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
                                 // ищем в списке комбинаций ту которую удалили
                                 var c = SelectedCombinationInListSearch(dictToFind, combinations);
 
@@ -579,7 +579,7 @@ namespace AnyStoreManager.Views
             {
                 if (_product != null)
                 {
-                    var combs = _product.CombinationsGet("[CMB--->]", "[CMBnext]");
+                    var combs = _product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
 
                     // В пределах списка комбинаций и отображаемых строк одинаковое ли они количество?
                     if (e.RowIndex >= 0 && e.RowIndex < combs.Count)

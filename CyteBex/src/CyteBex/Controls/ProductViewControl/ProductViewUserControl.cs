@@ -189,7 +189,7 @@ namespace CyteBex.Controls.ProductViewControl
             // Variants are read with the same two markers everywhere in this control. The deletion
             // handler and the "As product..." button use them too, so changing them in one place
             // alone would make the grid and the product disagree.
-            var l = OriginalUiProduct.CombinationsGet("[CMB--->]", "[CMBnext]");
+            var l = OriginalUiProduct.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
             // Очистить таблицу перед вставкой
             combinationDataSet.CombinationDataTable.Rows.Clear();
             // Вставить элементы продукта
@@ -513,7 +513,7 @@ namespace CyteBex.Controls.ProductViewControl
                                         var attr = AttributesSelectedCombinationParse(strAttr);
 
                                         // Искать и удалить комбинацию в продукте 
-                                        var c = product.CombinationsGet("[CMB--->]", "[CMBnext]");
+                                        var c = product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
                                         var selected = SelectedCombinationInListSearch(attr, c);
 
                                         c.Remove(selected);
@@ -615,7 +615,7 @@ namespace CyteBex.Controls.ProductViewControl
             {
                 if (_product != null)
                 {
-                    var lst = _product.CombinationsGet("[CMB--->]", "[CMBnext]");
+                    var lst = _product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
                     // The row index is checked against the product's variant list, because a
                     // header click gives -1 and the grid may hold more rows than the list.
                     if (e.RowIndex >= 0 && e.RowIndex < lst.Count)
