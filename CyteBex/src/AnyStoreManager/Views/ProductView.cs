@@ -508,18 +508,17 @@ namespace AnyStoreManager.Views
             foreach (Combination c in list)
             {
                 var matches = 0;
-                foreach (var kvp1 in c.GetDynamicAttributes())
+                foreach (var attribute in c.GetDynamicAttributes())
                 {
-                    // Ключ1 в таблице, Ключ2 который передан для поиска
-                    foreach (var kvp2 in attr2Val)
+                    foreach (var wanted in attr2Val)
                     {
 
                         // Равны ли ключи
-                        var k_eq = kvp2.Key.Equals(kvp1.Key);
+                        var k_eq = wanted.Key.Equals(attribute.Key);
                         if (k_eq)
                         {
                             // Равны ли значения
-                            var v_eq = kvp2.Value.Equals(c.GetAttributeValue(kvp1.Value, ""));
+                            var v_eq = wanted.Value.Equals(c.GetAttributeValue(attribute.Value, ""));
 
                             if (v_eq)
                             {

@@ -555,17 +555,17 @@ namespace CyteBex.Controls.ProductViewControl
             if (list == null)
                 return null;
 
-            foreach (var n in list)
+            foreach (var combination in list)
             {
                 int found = 0;
 
-                foreach (var t in n.GetDynamicAttributes())
+                foreach (var attribute in combination.GetDynamicAttributes())
                 {
-                    foreach (var t2 in attr2Val)
+                    foreach (var wanted in attr2Val)
                     {
-                        bool name =t2.Key.Equals(t.Key);
-                        bool val = t2.Value.Equals(n.GetAttributeValue(t.Value, ""));
-                        if (name && val)
+                        bool keyEqual =wanted.Key.Equals(attribute.Key);
+                        bool valueEqual = wanted.Value.Equals(combination.GetAttributeValue(attribute.Value, ""));
+                        if (keyEqual && valueEqual)
                         {
                             found++;
                         }
@@ -573,7 +573,7 @@ namespace CyteBex.Controls.ProductViewControl
                 }
 
                 if (attr2Val.Count == found)
-                    return n;
+                    return combination;
             }
 
             return null;
