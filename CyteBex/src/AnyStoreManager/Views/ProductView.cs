@@ -514,13 +514,10 @@ namespace AnyStoreManager.Views
                     {
 
                         // Равны ли ключи
-                        var k_eq = wanted.Key.Equals(attribute.Key);
-                        if (k_eq)
+                        if (wanted.Key.Equals(attribute.Key))
                         {
                             // Равны ли значения
-                            var v_eq = wanted.Value.Equals(c.GetAttributeValue(attribute.Value, ""));
-
-                            if (v_eq)
+                            if (wanted.Value.Equals(c.GetAttributeValue(attribute.Value, "")))
                             {
                                 matches++;
                             }
