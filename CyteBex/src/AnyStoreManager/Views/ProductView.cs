@@ -304,7 +304,7 @@ namespace AnyStoreManager.Views
             return p;
         }
 
-        private void ProductUpdateAttributesFromUI(Product _product)
+        private void ProductUpdateAttributesFromUI(Product product)
         {
             foreach (var source in paramsDataSet.AttributeTable.Rows)
             {
@@ -313,16 +313,16 @@ namespace AnyStoreManager.Views
                     continue;
                 if (!((ParamsDataSet.AttributeTableRow)source).IsNameNull())
                 {
-                    _product.SetAttributeValue(((ParamsDataSet.AttributeTableRow)source).Name, ((ParamsDataSet.AttributeTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.AttributeTableRow)source).Value, true);
+                    product.SetAttributeValue(((ParamsDataSet.AttributeTableRow)source).Name, ((ParamsDataSet.AttributeTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.AttributeTableRow)source).Value, true);
                 }
             }
         }
 
-        private void ProductUpdateDynParametersFromUI(Product _product)
+        private void ProductUpdateDynParametersFromUI(Product product)
         {
             // Dynamic parameters are replaced in full by the grid rows. Rows deleted in the grid
             // and rows without a name are dropped, and a null value becomes "".
-            _product.DynamicAttributesClear();
+            product.DynamicAttributesClear();
 
             foreach (var source in paramsDataSet.ParamTable.Rows)
             {
@@ -330,7 +330,7 @@ namespace AnyStoreManager.Views
                     continue;
                 if (!((ParamsDataSet.ParamTableRow)source).IsNameNull())
                 {
-                    _product.AddDynamicAttribute(((ParamsDataSet.ParamTableRow)source).Name, ((ParamsDataSet.ParamTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.ParamTableRow)source).Value);
+                    product.AddDynamicAttribute(((ParamsDataSet.ParamTableRow)source).Name, ((ParamsDataSet.ParamTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.ParamTableRow)source).Value);
                 }
             }
 

@@ -352,7 +352,7 @@ namespace CyteBex.Controls.ProductViewControl
             return p;
         }
 
-        private void ProductUpdateAttributesFromUI(Product _product)
+        private void ProductUpdateAttributesFromUI(Product product)
         {
             foreach (ParamsDataSet.AttributeTableRow row in paramsDataSet.AttributeTable.Rows)
             {
@@ -363,21 +363,21 @@ namespace CyteBex.Controls.ProductViewControl
                     continue;
 
                 if (!row.IsNameNull())
-                    _product.SetAttributeValue(row.Name, row.IsValueNull() ? "" : row.Value, true);
+                    product.SetAttributeValue(row.Name, row.IsValueNull() ? "" : row.Value, true);
             }
         }
-        private void ProductUpdateDynParametersFromUI(Product _product)
+        private void ProductUpdateDynParametersFromUI(Product product)
         {
             // Dynamic attributes are cleared first, so parameters removed in the grid are also
             // removed from the built product rather than kept from the attribute rows.
-            _product.DynamicAttributesClear();
+            product.DynamicAttributesClear();
             foreach (ParamsDataSet.ParamTableRow row in paramsDataSet.ParamTable.Rows)
             {
                 if (row.RowState == DataRowState.Deleted)
                     continue;
 
                 if (!row.IsNameNull())
-                    _product.AddDynamicAttribute(row.Name, row.IsValueNull() ? "" : row.Value);
+                    product.AddDynamicAttribute(row.Name, row.IsValueNull() ? "" : row.Value);
             }
         }
 
