@@ -306,14 +306,14 @@ namespace AnyStoreManager.Views
 
         private void ProductUpdateAttributesFromUI(Product product)
         {
-            foreach (var source in paramsDataSet.AttributeTable.Rows)
+            foreach (ParamsDataSet.AttributeTableRow row in paramsDataSet.AttributeTable.Rows)
             {
                 // A deleted DataRow throws if its fields are read, so such rows are skipped first.
-                if (((DataRow)source).RowState == DataRowState.Deleted)
+                if (row.RowState == DataRowState.Deleted)
                     continue;
-                if (!((ParamsDataSet.AttributeTableRow)source).IsNameNull())
+                if (!row.IsNameNull())
                 {
-                    product.SetAttributeValue(((ParamsDataSet.AttributeTableRow)source).Name, ((ParamsDataSet.AttributeTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.AttributeTableRow)source).Value, true);
+                    product.SetAttributeValue(row.Name, row.IsValueNull() ? "" : row.Value, true);
                 }
             }
         }
@@ -324,13 +324,13 @@ namespace AnyStoreManager.Views
             // and rows without a name are dropped, and a null value becomes "".
             product.DynamicAttributesClear();
 
-            foreach (var source in paramsDataSet.ParamTable.Rows)
+            foreach (ParamsDataSet.ParamTableRow row in paramsDataSet.ParamTable.Rows)
             {
-                if (((DataRow)source).RowState == DataRowState.Deleted)
+                if (row.RowState == DataRowState.Deleted)
                     continue;
-                if (!((ParamsDataSet.ParamTableRow)source).IsNameNull())
+                if (!row.IsNameNull())
                 {
-                    product.AddDynamicAttribute(((ParamsDataSet.ParamTableRow)source).Name, ((ParamsDataSet.ParamTableRow)source).IsValueNull() ? "" : ((ParamsDataSet.ParamTableRow)source).Value);
+                    product.AddDynamicAttribute(row.Name, row.IsValueNull() ? "" : row.Value);
                 }
             }
 
