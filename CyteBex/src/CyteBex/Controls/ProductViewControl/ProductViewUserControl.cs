@@ -189,31 +189,31 @@ namespace CyteBex.Controls.ProductViewControl
             // Variants are read with the same two markers everywhere in this control. The deletion
             // handler and the "As product..." button use them too, so changing them in one place
             // alone would make the grid and the product disagree.
-            var l = OriginalUiProduct.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
+            var combinations = OriginalUiProduct.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
             // Очистить таблицу перед вставкой
             combinationDataSet.CombinationDataTable.Rows.Clear();
             // Вставить элементы продукта
-            foreach (var n in l)
+            foreach (var combination in combinations)
             {
                 // Строка со всеми атрибутами
-                string str = "";
-                foreach (var n_ in n.GetDynamicAttributes())
+                string options = "";
+                foreach (var attribute in combination.GetDynamicAttributes())
                 {
                     // Builds the Options cell as "name=value|name=value|".
                     // AttributesSelectedCombinationParse splits this format back into pairs when a
                     // row is deleted. For example, "Size=XL|Color=Red|" gives two pairs.
-                    str += $"{n_.Key}={n.GetAttributeValue(n_.Value, "")}|";
+                    options += $"{attribute.Key}={combination.GetAttributeValue(attribute.Value, "")}|";
                 }
 
                 combinationDataSet.CombinationDataTable.AddCombinationDataTableRow
                 (
-                    n.Art,
-                    n.Name,
-                    str,
+                    combination.Art,
+                    combination.Name,
+                    options,
                     "As product...", 
-                    n.Quantity, 
-                    n.Price,
-                    n.ImagesCount.ToString(CultureInfo.InvariantCulture)
+                    combination.Quantity, 
+                    combination.Price,
+                    combination.ImagesCount.ToString(CultureInfo.InvariantCulture)
                 );
             }
 
