@@ -450,8 +450,8 @@ namespace AnyStoreManager.Views
                                 // CombinationsShow, in the form "key=value|key=value|". It is
                                 // parsed back so the combination can be found by matching
                                 // attribute values instead of by row position.
-                                var atmr = dataGridViewCombinations.Rows[row.Index].Cells[2].Value.ToString();
-                                var dictToFind = AttributesSelectedCombinationParse(atmr);
+                                var options = dataGridViewCombinations.Rows[row.Index].Cells[2].Value.ToString();
+                                var dictToFind = AttributesSelectedCombinationParse(options);
 
                                 // The product is rebuilt from the UI once per deletion. Every
                                 // selected row then edits the same combination list, which is

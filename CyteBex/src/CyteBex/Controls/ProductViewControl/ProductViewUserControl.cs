@@ -505,21 +505,21 @@ namespace CyteBex.Controls.ProductViewControl
                                         // Column 2 is the Options column. Its text is parsed back
                                         // into name/value pairs to find the matching variant in
                                         // the product.
-                                        var strAttr = dataGridViewCombinations.Rows[row.Index]
+                                        var options = dataGridViewCombinations.Rows[row.Index]
                                                         .Cells[2]
                                                         .Value
                                                         .ToString();
 
-                                        var attr = AttributesSelectedCombinationParse(strAttr);
+                                        var wanted = AttributesSelectedCombinationParse(options);
 
                                         // Искать и удалить комбинацию в продукте 
-                                        var c = product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
-                                        var selected = SelectedCombinationInListSearch(attr, c);
+                                        var combinations = product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
+                                        var selected = SelectedCombinationInListSearch(wanted, combinations);
 
-                                        c.Remove(selected);
+                                        combinations.Remove(selected);
                                         // Переинсталировать Комбинации в продукт
                                         product.CombinationsRemove();
-                                        product.CombinationsAdd(c);
+                                        product.CombinationsAdd(combinations);
                                     }
 
                                     if (OnProductSave != null)
