@@ -251,8 +251,8 @@ namespace CyteBex.Controls.ProductViewControl
             var dict = OriginalUiProduct.GetDynamicAttributes();
             foreach (var n in dict)
             {
-                string p = OriginalUiProduct.GetAttributeValue(n.Value, "");
-                paramsDataSet.ParamTable.AddParamTableRow(n.Key, p);
+                string value = OriginalUiProduct.GetAttributeValue(n.Value, "");
+                paramsDataSet.ParamTable.AddParamTableRow(n.Key, value);
             }
 
             dataGridViewParams.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
@@ -277,17 +277,17 @@ namespace CyteBex.Controls.ProductViewControl
         /// </summary>
         public void ImagesShow()
         {
-            var imgs = OriginalUiProduct.ImagesGet();
-            tabPageImages.Text = $"Images({imgs.Count})";
+            var images = OriginalUiProduct.ImagesGet();
+            tabPageImages.Text = $"Images({images.Count})";
 
-            string img = $"Число изображений={imgs.Count}";
+            string html = $"Число изображений={images.Count}";
             int i = 0;
-            foreach (var n in imgs)
+            foreach (var n in images)
             {
                 // Name and URL are HTML-encoded before being put into the page, so quotes or angle
                 // brackets in them cannot break the markup. idx is the position in the list as
                 // returned by ImagesGet.
-                img += @"
+                html += @"
                 <br>
                 Name: {Name}
                 <br>
@@ -299,7 +299,7 @@ namespace CyteBex.Controls.ProductViewControl
                 i++;
             }
 
-            _webBrowserImages.DocumentText = img;
+            _webBrowserImages.DocumentText = html;
             // The browser is added to the tab only once, since the Load handler may already have
             // added it.
             if (!tabPageImages.Controls.Contains(_webBrowserImages))
@@ -313,12 +313,12 @@ namespace CyteBex.Controls.ProductViewControl
         /// </summary>
         private string HtmlEditorAfterFilter(string str)
         {
-            var out1 = str;
+            var result = str;
             // На случай если удалены все теги
-            if (out1 == CNT_EMPTY_AFTER_DELETIONIN_EDITOR)
-                out1 = "";
+            if (result == CNT_EMPTY_AFTER_DELETIONIN_EDITOR)
+                result = "";
 
-            return out1;
+            return result;
         }
         /// <summary>
         /// Создать продукт из интерфейса
