@@ -54,7 +54,7 @@ namespace CyteBex
 		public List<string> CategoriesSelectedIdsGet()
 		{
 			List<Category> categoryList = this.RootCategory.GetCategoryList();
-			List<string> strs = new List<string>(categoryList.Count);
+			List<string> ids = new List<string>(categoryList.Count);
 			// Runs before the IsDownloadable test below, so the flags read in the loop are the
 			// ones brought up to date from the tree by this call.
 			this.TreeBuilder.CategoryCheckingsActualize();
@@ -64,9 +64,9 @@ namespace CyteBex
 				{
 					continue;
 				}
-				strs.Add(category.ID);
+				ids.Add(category.ID);
 			}
-			return strs;
+			return ids;
 		}
 
 		private void CategoryTreeUserControl_Load(object sender, EventArgs e)
@@ -77,10 +77,10 @@ namespace CyteBex
 		{
 			if (this.treeView.SelectedNode != null && this.treeView.SelectedNode.Tag is Category)
 			{
-				Category tag = this.treeView.SelectedNode.Tag as Category;
+				Category category = this.treeView.SelectedNode.Tag as Category;
 				try
 				{
-					Clipboard.SetText(tag.GetFullName());
+					Clipboard.SetText(category.GetFullName());
 				}
 				catch (Exception exception)
 				{
@@ -212,13 +212,13 @@ namespace CyteBex
 			{
 				return;
 			}
-			Category tag = this.treeView.SelectedNode.Tag as Category;
-			if (tag == null)
+			Category category = this.treeView.SelectedNode.Tag as Category;
+			if (category == null)
 			{
 				return;
 			}
 			Product product = new Product();
-			product.Init(tag);
+			product.Init(category);
 			AnyStoreManager.Views.ProductView view = new AnyStoreManager.Views.ProductView()
 			{
 				CloseAllow = true
@@ -261,10 +261,10 @@ namespace CyteBex
 			{
 				return;
 			}
-			foreach (TreeNode node1 in node.Nodes)
+			foreach (TreeNode child in node.Nodes)
 			{
-				node1.Checked = node.Checked;
-				this.UpdateCheckedNodes(node1);
+				child.Checked = node.Checked;
+				this.UpdateCheckedNodes(child);
 			}
 		}
 
@@ -272,10 +272,10 @@ namespace CyteBex
 		{
 			if (this.treeView.SelectedNode != null && this.treeView.SelectedNode.Tag is Category)
 			{
-				Category tag = this.treeView.SelectedNode.Tag as Category;
+				Category category = this.treeView.SelectedNode.Tag as Category;
 				try
 				{
-					List<string> sourceUrls = tag.SourceUrls;
+					List<string> sourceUrls = category.SourceUrls;
 					// A category with no URLs does nothing; only the first URL is opened.
 					if (sourceUrls == null || sourceUrls.Count<string>() <= 0)
 					{
