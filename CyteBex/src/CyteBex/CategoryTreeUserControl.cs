@@ -277,7 +277,7 @@ namespace CyteBex
 				{
 					List<string> sourceUrls = category.SourceUrls;
 					// A category with no URLs does nothing; only the first URL is opened.
-					if (sourceUrls == null || sourceUrls.Count<string>() <= 0)
+					if (sourceUrls == null || sourceUrls.Count() <= 0)
 					{
 						return;
 					}
