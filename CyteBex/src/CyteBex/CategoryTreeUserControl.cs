@@ -147,7 +147,7 @@ namespace CyteBex
 			this.treeView = new TreeViewCustom();
 			this.panelBotton.SuspendLayout();
 			this.contextMenuStrip.SuspendLayout();
-			base.SuspendLayout();
+			this.SuspendLayout();
 			componentResourceManager.ApplyResources(this.panelBotton, "panelBotton");
 			this.panelBotton.Controls.Add(this.buttonAllSel);
 			this.panelBotton.Controls.Add(this.buttonUnSellAll);
@@ -183,14 +183,14 @@ namespace CyteBex
 			this.treeView.ShowNodeToolTips = true;
 			this.treeView.AfterCheck += new TreeViewEventHandler(this.treeView_AfterCheck);
 			componentResourceManager.ApplyResources(this, "$this");
-			base.AutoScaleMode = AutoScaleMode.Font;
-			base.Controls.Add(this.treeView);
-			base.Controls.Add(this.panelBotton);
-			base.Name = "CategoryTreeUserControl";
-			base.Load += new EventHandler(this.CategoryTreeUserControl_Load);
+			this.AutoScaleMode = AutoScaleMode.Font;
+			this.Controls.Add(this.treeView);
+			this.Controls.Add(this.panelBotton);
+			this.Name = "CategoryTreeUserControl";
+			this.Load += new EventHandler(this.CategoryTreeUserControl_Load);
 			this.panelBotton.ResumeLayout(false);
 			this.contextMenuStrip.ResumeLayout(false);
-			base.ResumeLayout(false);
+			this.ResumeLayout(false);
 		}
 
 		/// <summary>
