@@ -182,16 +182,16 @@ namespace AnyStoreManager.Views
 
             foreach (var c in combs)
             {
-                var atributes = "";
+                var options = "";
 
                 foreach (var kvp in c.GetDynamicAttributes())
                 {
                     // Each pair ends with '|', so "color=red|size=M|" has a trailing separator.
                     // AttributesSelectedCombinationParse skips the empty piece this leaves.
-                    atributes += kvp.Key + "=" + c.GetAttributeValue(kvp.Value, "") + "|";
+                    options += kvp.Key + "=" + c.GetAttributeValue(kvp.Value, "") + "|";
                 }
 
-                combinationDataSet.CombinationDataTable.AddCombinationDataTableRow(c.Art, c.Name, atributes, "As product...", c.Quantity, c.Price, c.ImagesCount.ToString(CultureInfo.InvariantCulture));
+                combinationDataSet.CombinationDataTable.AddCombinationDataTableRow(c.Art, c.Name, options, "As product...", c.Quantity, c.Price, c.ImagesCount.ToString(CultureInfo.InvariantCulture));
             }
             // AutoResizeColumns must run on the UI thread, so a call from another thread is posted
             // with BeginInvoke.
