@@ -584,16 +584,16 @@ namespace CyteBex.Controls.ProductViewControl
         /// </summary>
         private Dictionary<string, string> AttributesSelectedCombinationParse(string combinationAttributes)
         {
-            var arr = combinationAttributes.Split('|');
-            var attr = new Dictionary<string, string>(arr.Count());
-            foreach (var n in arr)
+            var pairs = combinationAttributes.Split('|');
+            var attr = new Dictionary<string, string>(pairs.Count());
+            foreach (var n in pairs)
             {
                 if (!string.IsNullOrEmpty(n))
                 {
-                    var splt = n.Split('=');
-                    if (splt.Length == 2)
+                    var parts = n.Split('=');
+                    if (parts.Length == 2)
                     {
-                        attr.Add(splt[0], splt[1]);
+                        attr.Add(parts[0], parts[1]);
                     }
                 }
             }
@@ -615,19 +615,19 @@ namespace CyteBex.Controls.ProductViewControl
             {
                 if (_product != null)
                 {
-                    var lst = _product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
+                    var combinations = _product.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
                     // The row index is checked against the product's variant list, because a
                     // header click gives -1 and the grid may hold more rows than the list.
-                    if (e.RowIndex >= 0 && e.RowIndex < lst.Count)
+                    if (e.RowIndex >= 0 && e.RowIndex < combinations.Count)
                     {
                         var pv = new AnyStoreManager.Views.ProductView()
                         {
                             CloseAllow = true,
-                            Text = lst[e.RowIndex].ToString()
+                            Text = combinations[e.RowIndex].ToString()
                         };
 
                         pv.Show();
-                        pv.ProductShow(lst[e.RowIndex]);
+                        pv.ProductShow(combinations[e.RowIndex]);
                     }
                 }
             }
