@@ -243,11 +243,11 @@ namespace DataConvertor.ExcelImporter
         /// </summary>
         public void CsvExport(string exportToCsvFile)
         {
-            var ctExcelHelper1 = new ExcelNpoiHelper1();
-            ctExcelHelper1.m_ti = m_ti;
-            ctExcelHelper1.ExcelFile = TemplateSettings.ExcelFile;
-            ctExcelHelper1.ExcelFileDump = exportToCsvFile;
-            ctExcelHelper1.MainProcess(null, out object dummy);
+            var excelNpoiHelper = new ExcelNpoiHelper();
+            excelNpoiHelper.m_ti = m_ti;
+            excelNpoiHelper.ExcelFile = TemplateSettings.ExcelFile;
+            excelNpoiHelper.ExcelFileDump = exportToCsvFile;
+            excelNpoiHelper.MainProcess(null, out object dummy);
         }
 
         public void CsvExportOld(string exportToCsvFile)

@@ -14,7 +14,7 @@ namespace DataConvertor.ExcelImporter
     /// Encoding.Default. Each field is the cell's shown text, "[[[" and its ExcelCellTemplateEntry
     /// (column and the row's outline level). Every record has as many fields as the widest row.
     /// </summary>
-    public class ExcelNpoiHelper1 : Runnable
+    public class ExcelNpoiHelper : Runnable
     {
         public string ExcelFile = "";
         public string ExcelFileDump = "";
