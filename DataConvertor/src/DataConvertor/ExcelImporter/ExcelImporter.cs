@@ -386,9 +386,9 @@ namespace DataConvertor.ExcelImporter
 
                 return;
             }
-            catch (Exception dsdd)
+            catch (Exception ex)
             {
-                throw dsdd;
+                throw ex;
             }
             finally
             {

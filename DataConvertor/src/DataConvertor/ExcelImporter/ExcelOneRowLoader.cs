@@ -21,7 +21,7 @@ namespace DataConvertor.ExcelImporter
         /// Caches parsed templates by a "row_column" key, e.g. "12_3", so several rules reading the
         /// same column parse it once.
         /// </summary>
-        readonly Dictionary<string, ExcelCellTemplateEntry> _v2R = new Dictionary<string, ExcelCellTemplateEntry>();
+        readonly Dictionary<string, ExcelCellTemplateEntry> _cellEntries = new Dictionary<string, ExcelCellTemplateEntry>();
 
         public long OutlineLevel = long.MinValue;
 
@@ -46,14 +46,14 @@ namespace DataConvertor.ExcelImporter
             ExcelCellTemplateEntry cellEntry = null;
 
             string key = string.Format("{0}_{1}", Idx, cellTemplate.Column);
-            if (_v2R.ContainsKey(key))
+            if (_cellEntries.ContainsKey(key))
             {
-                cellEntry = _v2R[key];
+                cellEntry = _cellEntries[key];
             }
             else
             {
                 cellEntry = ExcelCellTemplateEntry.ReadExcelCellTemplateEntryFromCsv(cellTemplate.Column, columns);
-                _v2R[key] = cellEntry;
+                _cellEntries[key] = cellEntry;
             }
 
             if (cellTemplate.IsTheSame(cellEntry, true))
