@@ -141,7 +141,7 @@ namespace DataConvertor
                 if (progress % 5 == 0 && progress != gState)
                 {
                     m_ti.PercentValueSet(progress, 0, 0);
-                    gState = (int)progress;
+                    gState = progress;
                 }
             }
 

@@ -270,8 +270,7 @@ namespace DataConvertor
 
 			// When no WellKnownColumns are supplied, the mapping falls back to the additional
 			// well-known attributes, each mapped to itself.
-			var welknownColumns = WellKnownColumns == null ? allowedUserMapping : WellKnownColumns;
-			return welknownColumns;
+			return WellKnownColumns == null ? allowedUserMapping : WellKnownColumns;
 		}
 
 		private void dgvMain_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
@@ -585,8 +584,6 @@ namespace DataConvertor
 				// "Settings" section restores file options, and each "Rule" section restores one
 				// column mapping.
 				var constants = data.Split(new[] { "[CONFIG]" }, StringSplitOptions.RemoveEmptyEntries);
-				var settings = new List<CatalogLoader.ExcelExtractionEntityConfig>();
-				var rules = new List<AnyStoreManager.ExcelRuleUserControl>();
 				// Rules from the template replace all current mappings. RestoreState at the end
 				// applies them only to columns the reloaded file actually has.
 				_columnSettings.Clear();
