@@ -28,8 +28,8 @@ namespace ImportToCLP
                     {
                         MessageBox.Show("Ошибка записи в реестр.\r\nПрограмма может работать не правильно.", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
                     }
-                };
-            };
+                }
+            }
             // Visual styles and text rendering are set here, after the registry dialogs and before
             // the main form is created.
             Application.EnableVisualStyles();

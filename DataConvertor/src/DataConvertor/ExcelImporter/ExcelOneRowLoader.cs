@@ -31,7 +31,7 @@ namespace DataConvertor.ExcelImporter
 
             retVal = string.Format("Row: {0}. {1}", Idx, retVal);
 
-            return retVal; ;
+            return retVal;
         }
 
         /// <summary>
