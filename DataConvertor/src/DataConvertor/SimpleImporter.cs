@@ -41,7 +41,7 @@ namespace DataConvertor
             _pList = new List<Product>();
 
             int percent = 1;
-            int gState = 1;
+            int lastProgress = 1;
             // goal includes the skipped first lines, and percent starts at 1. With 200 rows, after
             // the 9th processed row percent is 10, which gives 5%.
             int goal = InputData.Rows.Count;
@@ -70,12 +70,12 @@ namespace DataConvertor
                     // Rule cell j applies to input column j by position. If there are more rule
                     // cells than input columns, the lookup throws and each such cell is logged as
                     // an error.
-                    DataGridViewCell viewRow = RulesView.Cells[j];
-                    if (viewRow != null)
+                    DataGridViewCell ruleCell = RulesView.Cells[j];
+                    if (ruleCell != null)
                     {
                         try
                         {
-                            string label = Convert.ToString(viewRow.Value);
+                            string label = Convert.ToString(ruleCell.Value);
                             string inputStr = InputData.Rows[i][j].ToString();
                             // Any value starting with "http", in any letter case, is kept as an
                             // external URL, even in columns that have no label.
@@ -91,7 +91,7 @@ namespace DataConvertor
                                 if (PriceUpdaterIsRun)
                                 {
                                     //add column to product
-                                    string clpAttribute = viewRow.Value.ToString();
+                                    string clpAttribute = ruleCell.Value.ToString();
                                     p.SetAttributeValue(clpAttribute, InputData.Rows[i][j].ToString(), true);
                                     if (clpAttribute == "SYS_PRODUCT_SKU") {
                                         m_ti.AddLogInfo("Import product " + p.Art);
@@ -138,10 +138,10 @@ namespace DataConvertor
                 // Progress is capped at 90 and reported only on multiples of 5 that differ from
                 // the last value sent.
                 progress = progress > 90 ? 90 : progress;
-                if (progress % 5 == 0 && progress != gState)
+                if (progress % 5 == 0 && progress != lastProgress)
                 {
                     m_ti.PercentValueSet(progress, 0, 0);
-                    gState = progress;
+                    lastProgress = progress;
                 }
             }
 
