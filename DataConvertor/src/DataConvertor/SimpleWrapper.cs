@@ -99,10 +99,10 @@ namespace DataConvertor
 			foreach (var ei in Encoding.GetEncodings())
 			{
 				var enc = Encoding.GetEncoding(ei.Name);
-				var itcsItem = new CbItem(enc.EncodingName, enc);
-				if (!cbEncoding.Items.Contains(itcsItem))
+				var item = new CbItem(enc.EncodingName, enc);
+				if (!cbEncoding.Items.Contains(item))
 				{
-					cbEncoding.Items.Add(itcsItem);
+					cbEncoding.Items.Add(item);
 				}
 			}
 
@@ -385,8 +385,8 @@ namespace DataConvertor
 		{
 			// The delimiter is chosen from the radio button name minus "rb". For example,
 			// "rbSemicolon" becomes "semicolon", so renaming a button breaks this mapping.
-			var rb = (sender as RadioButton).Name.Replace("rb", string.Empty).ToLower();
-			switch (rb)
+			var delimiterName = (sender as RadioButton).Name.Replace("rb", string.Empty).ToLower();
+			switch (delimiterName)
 			{
 				case "comma":
 					Delimiter = ',';
@@ -583,21 +583,21 @@ namespace DataConvertor
 				// The template is a sequence of sections, each beginning with "[CONFIG]". A
 				// "Settings" section restores file options, and each "Rule" section restores one
 				// column mapping.
-				var constants = data.Split(new[] { "[CONFIG]" }, StringSplitOptions.RemoveEmptyEntries);
+				var sections = data.Split(new[] { "[CONFIG]" }, StringSplitOptions.RemoveEmptyEntries);
 				// Rules from the template replace all current mappings. RestoreState at the end
 				// applies them only to columns the reloaded file actually has.
 				_columnSettings.Clear();
-				foreach (var constConfig in constants)
+				foreach (var section in sections)
 				{
-					var constConfigTrim = constConfig.Trim();
-					var lines = constConfigTrim.Split(new[] { "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-					if (constConfigTrim.StartsWith("Rule"))
+					var sectionText = section.Trim();
+					var lines = sectionText.Split(new[] { "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+					if (sectionText.StartsWith("Rule"))
 					{
 						var columnSetting = new ColumnSetting();
 						StringArrayLoader.LoadFromLines(lines, columnSetting);
 						_columnSettings.Add(columnSetting);
 					}
-					else if (constConfigTrim.StartsWith("Settings"))
+					else if (sectionText.StartsWith("Settings"))
 					{
 						StringArrayLoader.LoadFromLines(lines, _simpleTemplateSettings);
 						tbFileName.Text = _simpleTemplateSettings.FileName;
