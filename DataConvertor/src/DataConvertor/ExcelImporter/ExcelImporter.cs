@@ -78,8 +78,8 @@ namespace DataConvertor.ExcelImporter
 
             if (TemplateSettings.TreeUse)
             {
-                string ViewIsUsed_Always = "";
-                _root = Category.LoadAsGrabCatalog(TemplateSettings.TreeFile, out ViewIsUsed_Always);
+                string viewIsUsed;
+                _root = Category.LoadAsGrabCatalog(TemplateSettings.TreeFile, out viewIsUsed);
             }
             else
             {
@@ -456,18 +456,18 @@ namespace DataConvertor.ExcelImporter
             var categoryProvider = new CategoryProviderInDb();
             categoryProvider.Provider = sqlProviderConfNewClp;
 
-            var mibUpdater = new CatalogLoader.CatalogLoaderDbUpdater();
-            mibUpdater.m_categoryProvider = categoryProvider;
+            var updater = new CatalogLoader.CatalogLoaderDbUpdater();
+            updater.m_categoryProvider = categoryProvider;
 
-            mibUpdater.m_webShopAccess = new CatalogLoader.WebShopAccessSettings();
+            updater.m_webShopAccess = new CatalogLoader.WebShopAccessSettings();
             // target clp has to be updated
-            mibUpdater.m_webShopAccess.HttpTunnelLink = targetClp;
+            updater.m_webShopAccess.HttpTunnelLink = targetClp;
 
-            mibUpdater.Init();
-            mibUpdater.m_ti = m_ti;
+            updater.Init();
+            updater.m_ti = m_ti;
 
             object dummy;
-            mibUpdater.MainProcess(null, out dummy);
+            updater.MainProcess(null, out dummy);
         }
     }
 }
