@@ -47,16 +47,6 @@ namespace LateBindingApi.Excel
     }
 }
 
-namespace LateBindingApi.Excel.Enums
-{
-    /// <summary>
-    /// Placeholder: ExcelImporter imports this namespace but uses none of its enums.
-    /// </summary>
-    public enum XlPlaceholder
-    {
-    }
-}
-
 namespace LateBindingApi.VBIDE
 {
     public class VBProject

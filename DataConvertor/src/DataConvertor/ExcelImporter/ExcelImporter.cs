@@ -3,7 +3,6 @@ using CatalogLoader;
 using CatalogLoader.Utils;
 using CyteBex;
 using LateBindingApi.Excel;
-using LateBindingApi.Excel.Enums;
 using LateBindingApi.VBIDE.Enums;
 using NPOI.XSSF.UserModel;
 using System;
