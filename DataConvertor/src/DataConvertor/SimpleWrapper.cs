@@ -686,10 +686,10 @@ namespace DataConvertor
 					File.Delete(filePath);
 				}
 				{
-					File.AppendAllText(filePath, string.Format("[CONFIG]\r\n"));
+					File.AppendAllText(filePath, "[CONFIG]\r\n");
 
 					//Settings
-					File.AppendAllText(filePath, string.Format("Settings\r\n"));
+					File.AppendAllText(filePath, "Settings\r\n");
 					File.AppendAllText(filePath, string.Format("FileName={0}\r\n", tbFileName.Text));
 					File.AppendAllText(filePath, string.Format("Delimiter={0}\r\n", Delimiter));
 					File.AppendAllText(filePath, string.Format("HasHeader={0}\r\n", cbHasHeader.Checked));
@@ -703,9 +703,9 @@ namespace DataConvertor
 					// attribute. An unmapped column is saved as "Attribute=" with an empty value.
 					for (int i = 0; i < dgvMain.ColumnCount; i++)
 					{
-						File.AppendAllText(filePath, string.Format("[CONFIG]\r\n"));
+						File.AppendAllText(filePath, "[CONFIG]\r\n");
 
-						File.AppendAllText(filePath, string.Format("Rule\r\n"));
+						File.AppendAllText(filePath, "Rule\r\n");
 						File.AppendAllText(filePath, string.Format("ColumnIndex={0}\r\n", i));
 						var attributeCell = dgvMain[i, 0];
 						var attribute = attributeCell != null ? Convert.ToString(attributeCell.Value) : string.Empty;
