@@ -495,7 +495,7 @@ namespace DataConvertor
 			}
 		}
 
-		private void udFirst_Click(object sender, EventArgs e)
+		private void udFirst_ValueChanged(object sender, EventArgs e)
 		{
 			SetColor((int) ((NumericUpDown) sender).Value);
 		}
@@ -1011,7 +1011,7 @@ namespace DataConvertor
 			0,
 			0});
 			this.udFirst.Name = "udFirst";
-			this.udFirst.ValueChanged += new System.EventHandler(this.udFirst_Click);
+			this.udFirst.ValueChanged += new System.EventHandler(this.udFirst_ValueChanged);
 			// 
 			// label5
 			// 
