@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The log window (issue 4) and the library dialogs (issue 7). Windows run on an STA thread of
+    /// The log window and the library dialogs. Windows run on an STA thread of
     /// their own; a dialog is driven by a timer of its own message loop.
     /// </summary>
     public class LogAndDialogTests

@@ -12,7 +12,7 @@ using ExcelImporter = DataConvertor.ExcelImporter.ExcelImporter;
 namespace Tests
 {
     /// <summary>
-    /// Issue 5 (professional mode: rule-based Excel import to .clp). Column 1 holds level-1 category names, 2 level-2 names, 3 product names, 4 SKUs.
+    /// Professional mode: rule-based Excel import to .clp. Column 1 holds level-1 category names, 2 level-2 names, 3 product names, 4 SKUs.
     /// </summary>
     public class ProfessionalTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Category tree control and product views (issue 8). Windows Forms: run under xvfb.
+    /// Category tree control and product views. Windows Forms: run under xvfb.
     /// </summary>
     [Collection("WinForms")]
     public class TreeAndProductViewTests : IDisposable
