@@ -178,9 +178,6 @@ attribute.id_attribute = attribute_lang.id_attribute
             foreach (var attrVal in ls)
             {
                 Dictionary<string, int> dicValue;
-                // The fresh dictionary is discarded by TryGetValue, which overwrites the out
-                // parameter either way.
-                dicValue = new Dictionary<string, int>();
                 if (!_attributeGroupId2DicValue2Id.TryGetValue(attrVal.id_attribute_group, out dicValue))
                 {
                     dicValue = new Dictionary<string, int>();
@@ -216,7 +213,6 @@ feature_value.id_feature_value = feature_value_lang.id_feature_value";
             foreach (var l in ls)
             {
                 Dictionary<string, int> dicValue;
-                dicValue = new Dictionary<string, int>();
                 if (!_featureId2DicValue2Id.TryGetValue(l.id_feature, out dicValue))
                 {
                     dicValue = new Dictionary<string, int>();
