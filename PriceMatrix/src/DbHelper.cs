@@ -39,8 +39,7 @@ namespace PriceMatrix
 
                 // The Backup folder is always under ApplicationDataDirectory, even when
                 // DbFilePathCustom points somewhere else.
-                string path = System.IO.Path.Combine(Utils.ApplicationDataDirectory, DB_FILE_NAME);
-                return path;
+                return System.IO.Path.Combine(Utils.ApplicationDataDirectory, DB_FILE_NAME);
             }
         }
 
@@ -73,7 +72,7 @@ namespace PriceMatrix
                     File.Copy(initSampleDbPath, pathDb);
                 }
             }
-            _Db = new CustomLogicSQLiteConnection(String.Format("{0}", pathDb), false);
+            _Db = new CustomLogicSQLiteConnection(pathDb, false);
 
              _Db.CreateTable<Config>();
             _Db.CreateTable<Category>();
