@@ -88,13 +88,13 @@ Product.PriceId = ?
             var pas = DbHelper.Db.Query<product_attribute>(sql, _price.Id.ToString()).ToList();
             foreach (var pa in pas)
             {
-                List<product_attribute> shs;
-                if (!_idProduct2ListAttributes.TryGetValue(pa.id_product, out shs))
+                List<product_attribute> productAttributes;
+                if (!_idProduct2ListAttributes.TryGetValue(pa.id_product, out productAttributes))
                 {
-                    shs = new List<product_attribute>();
-                    _idProduct2ListAttributes[pa.id_product] = shs;
+                    productAttributes = new List<product_attribute>();
+                    _idProduct2ListAttributes[pa.id_product] = productAttributes;
                 }
-                shs.Add(pa);
+                productAttributes.Add(pa);
 
             }
 
@@ -117,11 +117,11 @@ inner join attribute_lang
 ON attribute_lang.id_attribute = attribute.id_attribute";
 
 
-            var sss = DbHelper.Db.Query<AttributesId2StringInfo>(sql);
+            var infos = DbHelper.Db.Query<AttributesId2StringInfo>(sql);
 
-            foreach(var ss in sss)
+            foreach(var info in infos)
             {
-                _id2AttributeInfo[ss.id_attribute] = ss;
+                _id2AttributeInfo[info.id_attribute] = info;
             }
         }
 
@@ -174,8 +174,8 @@ attribute.id_attribute = attribute_lang.id_attribute
 -- and attribute_lang.id_lang={id_lang}";
 
 
-            var ls = DbHelper.Db.Query<AttributeValueInfo>(sqlAttributes);
-            foreach (var attrVal in ls)
+            var rows = DbHelper.Db.Query<AttributeValueInfo>(sqlAttributes);
+            foreach (var attrVal in rows)
             {
                 Dictionary<string, int> dicValue;
                 if (!_attributeGroupId2DicValue2Id.TryGetValue(attrVal.id_attribute_group, out dicValue))
@@ -202,24 +202,24 @@ attribute.id_attribute = attribute_lang.id_attribute
         void FeatureValuesInit()
         {
 
-            string sql1 = @"select feature_value.id_feature, feature_value.id_feature_value, feature_value_lang.`value` 
+            string sql = @"select feature_value.id_feature, feature_value.id_feature_value, feature_value_lang.`value` 
 FROM feature_value
 INNER JOIN
 feature_value_lang ON
 feature_value.id_feature_value = feature_value_lang.id_feature_value";
 
-            var ls = DbHelper.Db.Query<FeatureValueinfo>(sql1).ToList();
+            var rows = DbHelper.Db.Query<FeatureValueinfo>(sql).ToList();
 
-            foreach (var l in ls)
+            foreach (var featureValue in rows)
             {
                 Dictionary<string, int> dicValue;
-                if (!_featureId2DicValue2Id.TryGetValue(l.id_feature, out dicValue))
+                if (!_featureId2DicValue2Id.TryGetValue(featureValue.id_feature, out dicValue))
                 {
                     dicValue = new Dictionary<string, int>();
-                    _featureId2DicValue2Id[l.id_feature] = dicValue;
+                    _featureId2DicValue2Id[featureValue.id_feature] = dicValue;
                 }
-                l.value = Utils.NormalizeSku(l.value);
-                dicValue[l.value] = l.id_feature_value;
+                featureValue.value = Utils.NormalizeSku(featureValue.value);
+                dicValue[featureValue.value] = featureValue.id_feature_value;
             }
 
         }
@@ -246,15 +246,15 @@ feature_value.id_feature_value = feature_value_lang.id_feature_value";
                 return id;
 
 
-            var ent2 = new feature_value();
-            ent2.id_feature = featureId;
-            DbHelper.Db.Insert(ent2);
-            var l = new feature_value_lang();
-            // sqlite-net fills the autoincrement key into ent2 after Insert, which is where this
-            // id comes from.
-            id = l.id_feature_value = ent2.id_feature_value;
-            l.value = value;
-            DbHelper.Db.Insert(l);
+            var featureValue = new feature_value();
+            featureValue.id_feature = featureId;
+            DbHelper.Db.Insert(featureValue);
+            var valueLang = new feature_value_lang();
+            // sqlite-net fills the autoincrement key into featureValue after Insert, which is where
+            // this id comes from.
+            id = valueLang.id_feature_value = featureValue.id_feature_value;
+            valueLang.value = value;
+            DbHelper.Db.Insert(valueLang);
             dicValue[nkey] = id;
 
             return id;
@@ -272,13 +272,13 @@ feature_value.id_feature_value = feature_value_lang.id_feature_value";
             name = Utils.NormalizeSku(name);
             if (!_attributeGroup2Id.TryGetValue(name, out id))
             {
-                var l = new attribute_group();
-                DbHelper.Db.Insert(l);
-                var l2 = new attribute_group_lang();
-                l2.id_attribute_group = l.id_attribute_group;
-                l2.name = name;
-                DbHelper.Db.Insert(l2);
-                id = l.id_attribute_group;
+                var group = new attribute_group();
+                DbHelper.Db.Insert(group);
+                var groupLang = new attribute_group_lang();
+                groupLang.id_attribute_group = group.id_attribute_group;
+                groupLang.name = name;
+                DbHelper.Db.Insert(groupLang);
+                id = group.id_attribute_group;
                 _attributeGroup2Id[name] = id;
 
             }
@@ -303,14 +303,14 @@ feature_value.id_feature_value = feature_value_lang.id_feature_value";
             if (dicValue.TryGetValue(name, out id))
                 return id;
 
-            var ent2 = new attribute();
-            ent2.id_attribute_group = attrGroupId;
-            DbHelper.Db.Insert(ent2);
+            var newAttribute = new attribute();
+            newAttribute.id_attribute_group = attrGroupId;
+            DbHelper.Db.Insert(newAttribute);
 
-            var l = new attribute_lang();
-            id = l.id_attribute = ent2.id_attribute;
-            l.name = name;
-            DbHelper.Db.Insert(l);
+            var attributeLang = new attribute_lang();
+            id = attributeLang.id_attribute = newAttribute.id_attribute;
+            attributeLang.name = name;
+            DbHelper.Db.Insert(attributeLang);
             dicValue[name] = id;
 
             return id;
@@ -326,13 +326,13 @@ feature_value.id_feature_value = feature_value_lang.id_feature_value";
             string nkey = Utils.NormalizeSku(name);
             if (!_feature2Id.TryGetValue(nkey, out id))
             {
-                var l = new feature();
-                DbHelper.Db.Insert(l);
-                var l2 = new feature_lang();
-                l2.id_feature = l.id_feature;
-                l2.name = name;
-                DbHelper.Db.Insert(l2);
-                id = l.id_feature;
+                var newFeature = new feature();
+                DbHelper.Db.Insert(newFeature);
+                var featureLang = new feature_lang();
+                featureLang.id_feature = newFeature.id_feature;
+                featureLang.name = name;
+                DbHelper.Db.Insert(featureLang);
+                id = newFeature.id_feature;
                 _feature2Id[nkey] = id;
 
             }
