@@ -189,7 +189,7 @@ attribute.id_attribute = attribute_lang.id_attribute
 
         }
 
-        class FeatureValueinfo
+        class FeatureValueInfo
         {
             public int id_feature { get; set; }
             public int id_feature_value { get; set; }
@@ -208,7 +208,7 @@ INNER JOIN
 feature_value_lang ON
 feature_value.id_feature_value = feature_value_lang.id_feature_value";
 
-            var rows = DbHelper.Db.Query<FeatureValueinfo>(sql).ToList();
+            var rows = DbHelper.Db.Query<FeatureValueInfo>(sql).ToList();
 
             foreach (var featureValue in rows)
             {
