@@ -191,31 +191,29 @@ namespace Tests
         [Fact]
         public void WorkbooksReadFirstSheetAndPreviewIsLimited()
         {
+            IWorkbook book = new XSSFWorkbook();
+            var sheet = book.CreateSheet("Goods");
+            book.CreateSheet("Other").CreateRow(0).CreateCell(0).SetCellValue("no");
+            var head = sheet.CreateRow(0);
+            head.CreateCell(0).SetCellValue("Name");
+            head.CreateCell(1).SetCellValue("Price");
+            for (int r = 1; r <= 120; r++)
             {
-                IWorkbook book = new XSSFWorkbook();
-                var sheet = book.CreateSheet("Goods");
-                book.CreateSheet("Other").CreateRow(0).CreateCell(0).SetCellValue("no");
-                var head = sheet.CreateRow(0);
-                head.CreateCell(0).SetCellValue("Name");
-                head.CreateCell(1).SetCellValue("Price");
-                for (int r = 1; r <= 120; r++)
-                {
-                    var row = sheet.CreateRow(r);
-                    row.CreateCell(0).SetCellValue("Товар " + r);
-                    row.CreateCell(1).SetCellValue(r + 0.5);
-                    row.CreateCell(2).SetCellFormula("B" + (r + 1) + "*2");
-                }
-                var path = Path.Combine(_dir, "book.xlsx");
-                using (var stream = File.Create(path))
-                    book.Write(stream);
-
-                ExcelReader.HasHeader = true;
-                var all = ExcelReader.GetDataTable(path, true);
-                Assert.Equal("Price", all.Columns[1].ColumnName);
-                Assert.Equal(120, all.Rows.Count);
-                Assert.Equal(new[] { "Товар 1", "1.5", "3" }, Rows(all)[0]);
-                Assert.Equal(ExcelReader.PreviewRowsMax, ExcelReader.GetDataTable(path, false).Rows.Count);
+                var row = sheet.CreateRow(r);
+                row.CreateCell(0).SetCellValue("Товар " + r);
+                row.CreateCell(1).SetCellValue(r + 0.5);
+                row.CreateCell(2).SetCellFormula("B" + (r + 1) + "*2");
             }
+            var path = Path.Combine(_dir, "book.xlsx");
+            using (var stream = File.Create(path))
+                book.Write(stream);
+
+            ExcelReader.HasHeader = true;
+            var all = ExcelReader.GetDataTable(path, true);
+            Assert.Equal("Price", all.Columns[1].ColumnName);
+            Assert.Equal(120, all.Rows.Count);
+            Assert.Equal(new[] { "Товар 1", "1.5", "3" }, Rows(all)[0]);
+            Assert.Equal(ExcelReader.PreviewRowsMax, ExcelReader.GetDataTable(path, false).Rows.Count);
         }
 
         [Fact]
