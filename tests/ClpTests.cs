@@ -203,11 +203,11 @@ namespace Tests
             p.CombinationsAdd(new[] { cmb, new Combination() { Art = "P1-M" } }.ToList());
             p.DynamicAttributesClear();
             Assert.Empty(p.GetDynamicAttributes());
-            var list = p.CombinationsGet("[CMB--->]", "[CMBnext]");
+            var list = p.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT);
             Assert.Equal(new[] { "P1-S", "P1-M" }, list.Select(x => x.Art));
             Assert.Equal("S", list[0].GetAttributeValue(list[0].GetDynamicAttributes()["Size"]));
             p.CombinationsRemove();
-            Assert.Empty(p.CombinationsGet("[CMB--->]", "[CMBnext]"));
+            Assert.Empty(p.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT));
         }
     }
 }

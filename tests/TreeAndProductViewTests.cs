@@ -18,8 +18,6 @@ namespace Tests
     [Collection("WinForms")]
     public class TreeAndProductViewTests : IDisposable
     {
-        private const string CMB_SEP = "[CMB--->]", CMB_NEXT = "[CMBnext]";
-
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "TreeAndProductViewTests_" + Guid.NewGuid().ToString("N"));
 
         public TreeAndProductViewTests()
@@ -63,7 +61,7 @@ namespace Tests
             var lines = new List<string> { p.Art, p.Name, p.PriceDoubleUnsafe.ToString(CultureInfo.InvariantCulture), p.SmallDescription, p.FullDescription, p.UrlsExtra, p.GetAttributeValue("BRAND", ""), p.IdClpDb.ToString(), p.Category.Name };
             lines.AddRange(p.ImagesGet().Select(kvp => kvp.Key + " " + kvp.Value));
             lines.AddRange(Dynamic(p));
-            foreach (var c in p.CombinationsGet(CMB_SEP, CMB_NEXT))
+            foreach (var c in p.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT))
             {
                 lines.Add(c.Art + " " + c.Name + " " + c.Price + " " + string.Join(",", Dynamic(c)));
             }
@@ -81,7 +79,7 @@ namespace Tests
             var p = ProductSample("Red", "Blue");
             string expected = Snapshot(p);
             Assert.Equal(2, p.ImagesCount);
-            Assert.Equal(2, p.CombinationsGet(CMB_SEP, CMB_NEXT).Count);
+            Assert.Equal(2, p.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT).Count);
 
             using (var view = new ProductView { CloseAllow = true })
             {
@@ -131,8 +129,8 @@ namespace Tests
                 var grid = CombinationRowDelete(view, "A-1-Blue");
 
                 Assert.Equal(1, saves);
-                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
-                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, view.ProductFromUI().CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
+                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT).Select(c => c.Art));
+                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, view.ProductFromUI().CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT).Select(c => c.Art));
                 Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
                 Assert.Equal("Acme", saved.GetAttributeValue("BRAND", ""));
             }
@@ -153,7 +151,7 @@ namespace Tests
 
                 var grid = CombinationRowDelete(control, "A-1-Blue");
                 Assert.Equal(1, saves);
-                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(CMB_SEP, CMB_NEXT).Select(c => c.Art));
+                Assert.Equal(new[] { "A-1-Red", "A-1-Green" }, saved.CombinationsGet(Product.CNT_CMB_VALUE, Product.CNT_CMB_NEXT).Select(c => c.Art));
 
                 // "As product..." opens the variant in a product view.
                 var column = Member<DataGridViewButtonColumn>(control, "OpenAsProduct");
